@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class BootsFirst : InventoryItemBase
+{
+    bool pickedUp;
+    public override string Name
+    {
+        get { return "FirstBoots"; }
+    }
+    public override void OnPickUp()
+    {
+        if (!pickedUp)
+        {
+            GameManager.instance.playerStats.SkillDamageMultiplier = 150;
+            base.OnPickUp();
+            pickedUp = true;
+        }
+    }
+    public override void OnDrop()
+    {
+        GameManager.instance.playerStats.SkillDamageMultiplier = 100;
+        GameManager.instance.playerStats.Gold = 100;
+    }
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Player")
+        {
+            HelmHolder.IsHelmSlot = false;
+            ArmorHolder.IsArmorSlot = false;
+            BootsHolder.IsBootsSlot = true;
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ClickHandler : MonoBehaviour
+{
+    [SerializeField]
+    Inventory _Inventory;
+    Button _button;
+    void Awake()
+    {
+        _button = GetComponent<Button>();
+        
+        
+    }
+    void FadeToColor(Color color)
+    {
+        GetComponent<Graphic>().CrossFadeColor(color, _button.colors.fadeDuration, true, true);
+    }
+    private IInventoryItem attachedItem
+    {
+        get
+        {
+            var attachedItem = gameObject.transform.Find("ItemImage").GetComponent<ItemDragHandler>();
+            return attachedItem.Item;
+        }
+    }
+    public void OnItemClicked()
+    {
+        var item = attachedItem;
+        if (item != null)
+        {
+            _Inventory.RemoveItem(item);
+            Debug.Log("Not Empty");
+            SoundManager.instance.PlaySound("BuySound");
+        }
+        if (item == null)
+        {
+            Debug.Log("Empty");
+            SoundManager.instance.PlaySound("NoMoney");
+        }
+    }
+    public void OnItemClicked1()
+    {
+        var item = attachedItem;
+        if (item != null)
+        {
+            _Inventory.RemoveItem1(item);
+            Debug.Log("Not Empty");
+            SoundManager.instance.PlaySound("BuySound");
+        }
+        if (item == null)
+        {
+            Debug.Log("Empty");
+            SoundManager.instance.PlaySound("NoMoney");
+        }
+    }
+    public void OnItemClicked2()
+    {
+        var item = attachedItem;
+        if (item != null)
+        {
+            _Inventory.RemoveItem2(item);
+            Debug.Log("Not Empty");
+            SoundManager.instance.PlaySound("BuySound");
+        }
+        if (item == null)
+        {
+            Debug.Log("Empty");
+            SoundManager.instance.PlaySound("NoMoney");
+        }
+    }
+}

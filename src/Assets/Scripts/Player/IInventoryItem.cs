@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public interface IInventoryItem
+{
+    string Name { get; }
+    Sprite Image { get; }
+    void OnPickUp();
+    void OnDrop();
+}

@@ -440,7 +440,7 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
-        internal static FieldInfo[] AllFields(Type type)
+        public static FieldInfo[] AllFields(Type type)
         {
             if (fieldCache.TryGetValue(type, out var f)) return f;
             var list = new List<FieldInfo>();

@@ -270,8 +270,10 @@ namespace UnityEngine
             ParticleSystem.CollideAll(cols);
         }
 
+        // The trigger side of a pair hears first.
         static void Notify((Collider a, Collider b) pair, string message)
         {
+            if (pair.b.isTrigger && !pair.a.isTrigger) pair = (pair.b, pair.a);
             Deliver(pair.a, pair.b, message);
             Deliver(pair.b, pair.a, message);
         }

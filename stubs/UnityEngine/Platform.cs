@@ -29,7 +29,7 @@ namespace UnityEngine
         public static void Click() => pendingClick = true;
         /// <summary>Points the mouse at a world point; it follows the camera from frame to frame.</summary>
         public static void PointAtWorld(float x, float z) => worldPoint = new Vector3(x, 0, z);
-        public static void PointAtScreen(float x, float y) { worldPoint = null; screenPoint = new Vector3(x, y, 0); }
+        public static void PointAtScreen(float x, float y) { worldPoint = null; mousePosition = screenPoint = new Vector3(x, y, 0); }
 
         internal static void Clear()
         {

@@ -29,7 +29,7 @@ public class CameraController : MonoBehaviour
         //Boss cinematic: show the boss for a few seconds, then back to the target
         if (bossCinematicSceneEnabled)
         {
-            transform.position = GameObject.FindGameObjectWithTag("Boss").transform.position + offset;
+            transform.position = GameObject.Find("InfernalisBoss").transform.position + offset;
             bossCinematicTimer -= Time.deltaTime;
 
             if (bossCinematicTimer <= 0)

@@ -9,7 +9,7 @@ public class FireBallController : MonoBehaviour
 
     private void Awake()
     {
-        fireBallDamage = GameObject.Find("InfernalisBoss").GetComponent<WizardBossAi>().poisonShotAttackDamage;
+        fireBallDamage = GameObject.Find("InfernalisBoss").GetComponent<WizardBossAi>().fireBallAttackDamage;
     }
 
     // Update is called once per frame

@@ -18,7 +18,7 @@ public class ArmorThird : InventoryItemBase
     }
     public override void OnDrop()
     {
-        GameManager.instance.playerStats.Defense = -15;
+        GameManager.instance.playerStats.Defense = -20;
         GameManager.instance.playerStats.Gold = 350;
     }
     private void OnTriggerEnter(Collider other)

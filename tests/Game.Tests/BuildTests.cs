@@ -1,0 +1,14 @@
+using UnityEngine;
+using Xunit;
+
+public class BuildTests : GameTest
+{
+    [Fact]
+    public void BothScenesStartAndRunFramesWithoutScriptErrors()
+    {
+        Do("run 1", "load GameScene", "run 2");
+        Assert.Equal("GameScene", Engine.ActiveScene);
+        Assert.True(Engine.FrameCount >= 150);
+        NoScriptErrors();
+    }
+}

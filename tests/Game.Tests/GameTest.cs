@@ -1,0 +1,37 @@
+// The shared setup: a fresh start of the game in the host, its commands, and reading the game's objects.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest
+{
+    protected GameTest(string scene = "MenuScene")
+    {
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests-playerprefs.txt");
+        File.Delete(PlayerPrefs.FilePath);
+        PlayerPrefs.Reload();
+        Engine.Writer = null;
+        GameHost.Start();
+        if (scene != "MenuScene") Do("load " + scene);
+    }
+
+    /// <summary>Runs host commands, one a line.</summary>
+    protected static void Do(params string[] commands)
+    {
+        foreach (var c in commands) GameHost.Execute(c);
+    }
+
+    protected static GameObject Go(string path) => Engine.FindAny(path);
+    protected static T Get<T>(string path) => Go(path).GetComponent<T>();
+    protected static T Field<T>(object target, string field) => Kit.Get<T>(target, field);
+    protected static int Count(string line) => Engine.Output.Count(l => l == line);
+    protected static bool Printed(string line) => Engine.Output.Contains(line);
+    protected static PlayerStats Stats => GameManager.instance.playerStats;
+    protected static PlayerController Player => GameManager.instance.playerController;
+
+    /// <summary>Fails when a script threw during the run.</summary>
+    protected static void NoScriptErrors() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Take(3)));
+}

@@ -155,17 +155,6 @@ namespace UnityEngine
         static IEnumerable<Collider> Queryable(int layerMask) =>
             Engine.Live<Collider>().Where(c => c.enabled && !c.isTrigger && (layerMask & (1 << c.gameObject.layer)) != 0);
 
-        static bool Overlaps(Collider a, Collider b)
-        {
-            if (a.IsSphere && b.IsSphere) return Vector3.Distance(a.WorldCenter, b.WorldCenter) <= a.WorldRadius + b.WorldRadius;
-            if (a.IsSphere) return SphereHitsBox(a.WorldCenter, a.WorldRadius, b.bounds);
-            if (b.IsSphere) return SphereHitsBox(b.WorldCenter, b.WorldRadius, a.bounds);
-            Bounds p = a.bounds, q = b.bounds;
-            return Math.Abs(p.center.x - q.center.x) <= p.extents.x + q.extents.x
-                && Math.Abs(p.center.y - q.center.y) <= p.extents.y + q.extents.y
-                && Math.Abs(p.center.z - q.center.z) <= p.extents.z + q.extents.z;
-        }
-
         static bool SphereHitsCollider(Vector3 c, float r, Collider col) =>
             col.IsSphere ? Vector3.Distance(c, col.WorldCenter) <= r + col.WorldRadius : SphereHitsBox(c, r, col.bounds);
         static bool SphereHitsBox(Vector3 c, float r, Bounds b) => Vector3.Distance(b.ClosestPoint(c), c) <= r;
@@ -241,17 +230,24 @@ namespace UnityEngine
                 if (!rb.isKinematic && rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * dt;
 
             var cols = Engine.Live<Collider>().Where(c => c.enabled).ToList();
-            var bodies = cols.ToDictionary(c => c, c => c.attachedRigidbody);
+            var shapes = cols.Select(c => (body: c.attachedRigidbody, sphere: c.IsSphere, center: c.IsSphere ? c.WorldCenter : c.bounds.center,
+                radius: c.IsSphere ? c.WorldRadius : 0f, box: c.bounds)).ToArray();
             var now = new Dictionary<(Collider, Collider), bool>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     Collider a = cols[i], b = cols[j];
-                    Rigidbody ra = bodies[a], rb = bodies[b];
+                    var (ra, sa, ca, rada, ba) = shapes[i];
+                    var (rb, sb, cb, radb, bb) = shapes[j];
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (ra == null && rb == null || ra == rb) continue;
                     if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
-                    if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || !Overlaps(a, b)) continue;
+                    bool overlap = sa && sb ? Vector3.Distance(ca, cb) <= rada + radb
+                        : sa ? SphereHitsBox(ca, rada, bb) : sb ? SphereHitsBox(cb, radb, ba)
+                        : Math.Abs(ba.center.x - bb.center.x) <= ba.extents.x + bb.extents.x
+                          && Math.Abs(ba.center.y - bb.center.y) <= ba.extents.y + bb.extents.y
+                          && Math.Abs(ba.center.z - bb.center.z) <= ba.extents.z + bb.extents.z;
+                    if (!overlap || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
                     now[a.id < b.id ? (a, b) : (b, a)] = trigger;
                 }
 

@@ -17,6 +17,7 @@ public static class GameHost
     public static void Start()
     {
         Engine.Reset();
+        Sounds.Mixer(true);
         Engine.RegisterScene("MenuScene", MenuScene.Build);
         Engine.RegisterScene("GameScene", GameScene.Build);
         Engine.LoadSceneNow("MenuScene");
@@ -134,7 +135,9 @@ public static class GameHost
             case string s: return "\"" + s + "\"";
             case float f: return f.ToString("0.###", CultureInfo.InvariantCulture);
             case IEnumerable e: return "[" + string.Join(", ", e.Cast<object>().Select(Describe)) + "]";
-            default: return Convert.ToString(v, CultureInfo.InvariantCulture);
+            default:
+                var name = v.GetType().GetField("name")?.GetValue(v);
+                return name != null ? Describe(name) : Convert.ToString(v, CultureInfo.InvariantCulture);
         }
     }
 

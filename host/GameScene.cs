@@ -85,7 +85,7 @@ public static partial class GameScene
         orb.GetComponent<ParticleSystemRenderer>().material.SetColor("_FresnelColor", new Color(0.6f, 0.2f, 1f));
         Obj("OrbLight", orb.transform, Vector3.zero).AddComponent<Light>().color = new Color(0.6f, 0.2f, 1f);
         var weapons = Obj("WeaponHolder", player.transform, new Vector3(0.5f, 1.2f, 0.3f), "WeaponHolder");
-        for (int i = 0; i < 5; i++) Obj("Slot" + i, weapons.transform, Vector3.zero);
+        for (int i = 0; i < 5; i++) Obj("Weapon" + i, weapons.transform, Vector3.zero);
         Obj("Sword", Obj("SwordSlot", weapons.transform, Vector3.zero).transform, Vector3.zero);
         Obj("FlyingKickPosition", player.transform, new Vector3(0, 1, 0.5f), "FlyingKickPosition");
         Obj("Spawner", player.transform, Vector3.zero);

@@ -34,9 +34,13 @@ public static class Sounds
         ("AmbientForest", 20), ("AmbientCave", 20), ("AmbientRuins", 20),
     };
 
-    public static AudioMixer Mixer()
+    static AudioMixer mixer;
+
+    /// <summary>The game's one mixer asset, shared by both scenes; a new start of the game makes it anew.</summary>
+    public static AudioMixer Mixer(bool fresh = false)
     {
-        var mixer = new AudioMixer { name = "MasterMixer" };
+        if (mixer != null && !fresh) return mixer;
+        mixer = new AudioMixer { name = "MasterMixer" };
         foreach (var p in new[] { "MusicVolume", "SfxVolume", "MenuMusic", "GameMusicVolume" }) mixer.SetFloat(p, 0);
         return mixer;
     }

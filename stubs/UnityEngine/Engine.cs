@@ -397,6 +397,9 @@ namespace UnityEngine
             return !path.StartsWith("/") || t == null;
         }
 
+        /// <summary>The objects of the loaded scenes, active or not, in creation order.</summary>
+        public static IEnumerable<GameObject> SceneObjects => objects.Where(go => !go.destroyed && !go.isPrefab);
+
         /// <summary>Finds an object of the scene, active or not, by name or path.</summary>
         public static GameObject FindAny(string path) =>
             objects.FirstOrDefault(go => !go.destroyed && !go.isPrefab && Matches(go, path))

@@ -18,6 +18,9 @@ public abstract class GameTest
         if (scene != "MenuScene") Do("load " + scene);
     }
 
+    /// <summary>Goes from the main menu into the game, as a player does.</summary>
+    protected static void PlayFromMenu() => Do("press Play", "run 1.1");
+
     /// <summary>Runs host commands, one a line.</summary>
     protected static void Do(params string[] commands)
     {

@@ -36,7 +36,7 @@ public class OptionsMenu : MonoBehaviour
 
     private void Start()
     {
-        resolutions = Screen.resolutions;
+        resolutions = System.Array.FindAll(Screen.resolutions, r => r.refreshRate != 59);
 
         // Clear all previous entries
         resolutionDropdown.ClearOptions();

@@ -1,0 +1,204 @@
+// The start: main menu, quitting, volumes, the sound manager, the pause menu, the showcase, cursors and fades.
+using System;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.UI;
+using Xunit;
+
+public class Issue3Tests : GameTest
+{
+    static SoundManager Sm => SoundManager.instance;
+    static float Mixer(string name)
+    {
+        Field<AudioMixer>(Sm, "audioMixer").GetFloat(name, out var v);
+        return v;
+    }
+    static AudioSource Source(string name) => Field<Sound[]>(Sm, "sounds").First(s => s.name == name).source;
+
+    [Fact]
+    public void PlayStopsTheMenuThemeFadesOutLoadsTheGameAndPlaysTheAmbientTracksInTurn()
+    {
+        Do("run 1.2", "press Play", "run 0.5");
+        Assert.False(Sm.IsPlaying("MenuTheme"));
+        Assert.True(Get<Image>("SceneFader/Fade").color.a > 0.3f);
+        Assert.Equal("MenuScene", Engine.ActiveScene);
+        Do("run 1");
+        Assert.Equal("GameScene", Engine.ActiveScene);
+        Assert.True(Sm.IsPlaying("AmbientForest"));
+        float start = Mixer("GameMusicVolume");
+        Do("run 3");
+        Assert.True(Mixer("GameMusicVolume") > start);
+        Do("run 14");
+        Assert.True(Sm.IsPlaying("AmbientCave"));
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void EachExitQuitsAndSavesTheVolumes()
+    {
+        foreach (var (scene, button) in new[] { ("MenuScene", "MenuCanvas/Exit"), ("GameScene", "ExitGame"), ("GameScene", "GameOver/Exit") })
+        {
+            GameHost.Start();
+            Do("load " + scene, "run 0.2", "value MusicSlider -25", "press " + button);
+            Assert.True(Engine.QuitRequested, button);
+            PlayerPrefs.Reload();
+            Assert.Equal(-25f, PlayerPrefs.GetFloat("MusicVolume", 0));
+        }
+    }
+
+    [Fact]
+    public void SlidersSetTheMixerWithinTheirEndsAndTheNextRunStartsWithTheSavedValues()
+    {
+        Do("value MusicSlider -30", "value SfxSlider -200");
+        Assert.Equal(-30f, Mixer("MusicVolume"));
+        Assert.Equal(-80f, Mixer("SfxVolume"));
+        Do("quit");
+        PlayerPrefs.Reload();
+        GameHost.Start();
+        Do("run 0.1");
+        Assert.Equal(-30f, Mixer("MusicVolume"));
+        Assert.Equal(-80f, Get<Slider>("SfxSlider").value);
+    }
+
+    [Fact]
+    public void OneSoundManagerLastsAndTheMenuThemeFadesIn()
+    {
+        float start = Mixer("MenuMusic");
+        Do("run 2.5");
+        Assert.True(start < -30);
+        Assert.True(Mixer("MenuMusic") > -1);
+        var first = Sm;
+        Do("load GameScene", "run 0.1", "load MenuScene", "run 0.1");
+        Assert.Same(first, Sm);
+        Assert.Single(Engine.SceneObjects, o => o.GetComponent<SoundManager>() != null);
+    }
+
+    [Fact]
+    public void SoundManagerPlaysStopsAndReportsItsSounds()
+    {
+        Sm.PlaySound("BossTheme");
+        Do("run 1");
+        Sm.PlaySound("BossTheme");
+        Assert.True(Source("BossTheme").time >= 0.9f);
+        Sm.PlaySoundAlways("BossTheme");
+        Assert.Equal(2, Count("Sound: BossTheme"));
+        Sm.StopPlaying("BossTheme");
+        Assert.False(Sm.IsPlaying("BossTheme"));
+
+        Sm.PlaySoundWithDelay("LevelUp", 0.5f);
+        Do("run 0.3");
+        Assert.False(Sm.IsPlaying("LevelUp"));
+        Do("run 0.3");
+        Assert.True(Sm.IsPlaying("LevelUp"));
+        Sm.StopPlayAllSounds();
+        Assert.False(Sm.IsPlaying("LevelUp") || Sm.IsPlaying("MenuTheme"));
+
+        Sm.PlayClipAtPosition("Explosion", new Vector3(1, 0, 1));
+        Sm.StartCoroutine(Sm.PlayClipAtPositionWithDelayAndChangePitch("JumpSmashHit", Vector3.zero, 0.2f, 2f));
+        Do("run 0.3");
+        var temps = Engine.SceneObjects.Where(o => o.name == "New Game Object").Select(o => o.GetComponent<AudioSource>()).ToList();
+        Assert.Equal(2, temps.Count);
+        Assert.Contains(temps, a => a.pitch == 2f);
+        Do("run 1.5");
+        Assert.Empty(Engine.SceneObjects.Where(o => o.name == "New Game Object").Select(o => o.GetComponent<AudioSource>()));
+
+        Sm.PlaySound("Nope");
+        Assert.True(Printed("Warning: Sound:Nope not found!"));
+        Assert.False(Sm.IsPlaying("Nope"));
+    }
+
+    [Fact]
+    public void EscapePausesAndResumesButNotOverTheOpenInventory()
+    {
+        PlayFromMenu();
+        Do("key Escape");
+        Assert.True(Go("PauseMenu").activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(AudioListener.pause);
+        Do("press Resume");
+        Assert.True(Printed("Sound: ButtonClick"));
+        Assert.False(Go("PauseMenu").activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Do("key I", "run 0.5", "key Escape");
+        Assert.False(Go("PauseMenu").activeSelf);
+    }
+
+    [Fact]
+    public void ResolutionDropdownListsRoundedRatesWithoutFiftyNineAndSetsTheChoice()
+    {
+        PlayFromMenu();
+        Do("key Escape", "run 0.1");
+        var dropdown = Get<TMP_Dropdown>("ResolutionDropDown");
+        Assert.Equal(new[] { "1280 x 720  @ 60 Hz ", "1920 x 1080  @ 60 Hz ", "1920 x 1080  @ 144 Hz ", "2560 x 1440  @ 165 Hz " },
+            dropdown.options.Select(o => o.text));
+        Assert.StartsWith("1920 x 1080", dropdown.captionText);
+        Do("value ResolutionDropDown 3", "value Fullscreen 0");
+        Assert.Equal(2560, Screen.width);
+        Assert.False(Screen.fullScreen);
+    }
+
+    [Fact]
+    public void TheHeroSpinsAndKnocksBackASkeletonThatTouchesItUntilItLeaves()
+    {
+        Do("run 0.5");
+        Assert.False(Go("Hero/Sword").activeSelf);
+        Assert.True(Get<Animator>("Hero").GetBool("isUsingKick"));
+        var light = Go("Directional Light").transform.rotation;
+        var skeleton = Go("Skeleton").GetComponent<SkeletonMainScene>();
+        Do("set Skeleton Transform.position 0,0,4", "run 0.1");
+        Assert.True(skeleton.playerInSightRange);
+        bool knocked = false;
+        for (int i = 0; i < 150 && !knocked; i++)
+        {
+            Engine.Step();
+            knocked = !skeleton.GetComponent<Rigidbody>().isKinematic;
+        }
+        Assert.True(knocked);
+        Do("run 0.3");
+        Assert.True(skeleton.GetComponent<Rigidbody>().isKinematic);
+        Assert.NotEqual(light.y, Go("Directional Light").transform.rotation.y);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void SkeletonsPatrolChaseAndAttackTheHero()
+    {
+        var skeleton = Go("Skeleton");
+        var start = skeleton.transform.position;
+        Do("run 1");
+        Assert.NotEqual(start, skeleton.transform.position);
+        Do("set Skeleton Transform.position 0,0,5", "set HurricaneKick SphereCollider.enabled false", "run 2.5");
+        Assert.True(skeleton.GetComponent<Animation>().IsPlaying("attack") || skeleton.GetComponent<SkeletonMainScene>().alreadyAttacked);
+    }
+
+    [Fact]
+    public void HoveringEachKindOfUiSetsItsCursorAndLeavingSetsTheDefault()
+    {
+        Do("load GameScene", "run 0.2");
+        foreach (var (path, cursor) in new[]
+        {
+            ("ResolutionDropDown", "CursorButton"), ("Resume", "CursorButton"), ("Skill0", "CursorSkillTree"), ("PlayerInv", "CursorInventory"),
+            ("BuyHelmet", "CursorShop"), ("MusicSlider", "CursorPause"), ("Slots/Slot1", "CursorButton"), ("HpText", "CursorHud"),
+        })
+        {
+            Do("hover " + path);
+            Assert.True(Cursor.current.name == cursor, path + " gave " + Cursor.current.name);
+        }
+        Do("leave HpText");
+        Assert.Equal("CursorDefault", Cursor.current.name);
+    }
+
+    [Fact]
+    public void EachSceneFadesInFromBlack()
+    {
+        foreach (var scene in new[] { "MenuScene", "GameScene" })
+        {
+            Do("load " + scene, "run 0.1");
+            Assert.True(Get<Image>("SceneFader/Fade").color.a > 0.8f, scene);
+            Do("run 1");
+            Assert.True(Get<Image>("SceneFader/Fade").color.a < 0.05f, scene);
+        }
+    }
+}

@@ -61,6 +61,7 @@ public static partial class GameScene
             ("GroundNorth", new Vector3(-241, -1, 201), new Vector3(42, 2, 42)),
         };
         foreach (var (name, center, size) in tiles) Box(Obj(name, null, center, null, "Ground"), size);
+        Box(Obj("Obstacle", null, new Vector3(-240, 0, 160), "WhatIsObstacle", "WhatIsObstacle"), new Vector3(2, 2, 2), new Vector3(0, 1, 0));
         var pit = Obj("FallDown", null, new Vector3(-218, -4, 145), null, "Ignore Raycast");
         Box(pit, new Vector3(4, 10, 50), default, true);
         Add<FallDownDebug>(pit, ("ground", LayerMask.GetMask("Ground")));

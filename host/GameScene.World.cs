@@ -275,7 +275,7 @@ public static partial class GameScene
         var spawner = room.transform.GetChild(1).gameObject;
         Box(spawner, new Vector3(8, 4, 8), new Vector3(0, 2, 0), true, false);
         var points = new[] { Child(room, "SpawnPoint1", new Vector3(-3, 0, 5)).transform, Child(room, "SpawnPoint2", new Vector3(3, 0, 5)).transform };
-        Add<TutorialSpawner>(spawner, ("enemy", skeletonPrefab), ("enemySpawnTransforms", points), ("spawnDelay", 2f));
+        Add<TutorialSpawner>(spawner, ("enemy", skeletonPrefab), ("enemySpawnTransforms", points), ("spawnDelay", 3f));
 
         var tutorial = Obj("Tutorial", null, Start);
         Particles(tutorial, 3, 0.1f, false, false);

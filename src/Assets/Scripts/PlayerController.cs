@@ -322,7 +322,7 @@ public class PlayerController : MonoBehaviour
         }
 
         // While dodging - takes gravity into account
-        if (isDodging || isFlyKicking && !IsGrounded())
+        if ((isDodging || isFlyKicking) && !IsGrounded())
         {
             playerRb.AddForce(new Vector3(0, -gravity / gravity * playerRb.mass, 0), ForceMode.Impulse);
             clickPosition.y = transform.position.y;

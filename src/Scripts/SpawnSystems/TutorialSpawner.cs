@@ -36,6 +36,9 @@ public class TutorialSpawner : MonoBehaviour
         {
             started = true;
             StartCoroutine(SpawnEnemies());
+
+            transform.parent.GetChild(3).gameObject.SetActive(true);
+            transform.parent.GetChild(4).gameObject.SetActive(true);
         }
     }
 
@@ -52,8 +55,6 @@ public class TutorialSpawner : MonoBehaviour
         SpawnPair();
         yield return new WaitUntil(() => GameManager.instance.killTracker >= killsAtStart + 4);
 
-        transform.parent.GetChild(3).gameObject.SetActive(true);
-        transform.parent.GetChild(4).gameObject.SetActive(true);
         closeGates = true;
     }
 

@@ -189,11 +189,12 @@ public static partial class GameScene
         var examples = new GameObject[3];
         string[] names = { "PlayerInv", "PlayerInv(1)", "PlayerInv(2)" };
         string[] clicks = { "OnItemClicked", "OnItemClicked1", "OnItemClicked2" };
+        string[] kinds = { "Helmet", "Armor", "Boots" };
         for (int i = 0; i < 3; i++)
         {
             var panel = panels[i] = Ui(names[i], canvas.transform, "InventoryCursor", true, 1500, 300 + 150 * i);
             ((RectTransform)panel.transform).sizeDelta = new Vector2(120, 120);
-            var slot = Ui("Slot", panel.transform);
+            var slot = Ui("Slot", panel.transform, "InventoryCursor");
             var button = Button("ItemButton", slot.transform, "InventoryCursor");
             var click = Add<ClickHandler>(button.gameObject, ("_Inventory", inventory));
             var method = (UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), click, clicks[i]);
@@ -201,7 +202,9 @@ public static partial class GameScene
             var image = Ui("ItemImage", button.transform);
             Image(image).enabled = false;
             image.AddComponent<ItemDragHandler>();
-            examples[i] = Ui("ExampleImage", panel.transform);
+            // HUD takes each child of a panel for a slot: the example image (shown while the slot is empty) lies in the slot.
+            examples[i] = Ui("ExampleImage", slot.transform);
+            Image(examples[i], kinds[i] + "Example");
             Add<ItemDropHandler>(panel, ("_Inventory", inventory));
             panel.SetActive(false);
         }

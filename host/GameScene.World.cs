@@ -242,7 +242,15 @@ public static partial class GameScene
         Add<DarkExplosionController>(darkExplosion, ("disableColliderSec", 0.5f), ("explosionDamage", 30));
         Add<DestroyObject>(darkExplosion, ("destroyDelayTimer", 2f));
 
-        var wizard = Add<WizardBossAi>(boss, Senses(boss, 30, 2.5f));
+        boss.GetComponent<NavMeshAgent>().stoppingDistance = 3;
+        // The states come before the AI in the inspector, so the AI's word is last in a frame (Jump Smash's freeze holds).
+        boss.AddComponent<WizFollow>();
+        boss.AddComponent<WizAttack001>();
+        Add<WizPoisonShot>(boss, ("poisonShotAttack", poisonShot));
+        Add<WizFireBall>(boss, ("fireBallAttack", fireBall));
+        Add<WizHeal>(boss, ("healCompleteEffect", healComplete));
+        Add<WizDarkExplosionAttack>(boss, ("explosionLocationEffect", marker), ("explosionEffect", darkExplosion), ("eplosionLocationEffectSec", 1f));
+        var wizard = Add<WizardBossAi>(boss, Senses(boss, 30, 3.5f));
         foreach (var (f, v) in new (string, object)[]
         {
             ("health", 1000f), ("attackDamage", 40), ("spellRange", 15f), ("timeBetweenAttacks", 2f),
@@ -250,12 +258,6 @@ public static partial class GameScene
             ("HealAmount", 300), ("phase2Effect", phase2), ("bossAnimator", animator), ("poisonShotAttackDelaySec", 3f),
             ("fireBallAttackDelaySec", 3f), ("poisonShotFirstAttackDelaySec", 2f), ("poisonShotAttackDamage", 20), ("fireBallAttackDamage", 35),
         }) Set(wizard, f, v);
-        boss.AddComponent<WizFollow>();
-        boss.AddComponent<WizAttack001>();
-        Add<WizPoisonShot>(boss, ("poisonShotAttack", poisonShot));
-        Add<WizFireBall>(boss, ("fireBallAttack", fireBall));
-        Add<WizHeal>(boss, ("healCompleteEffect", healComplete));
-        Add<WizDarkExplosionAttack>(boss, ("explosionLocationEffect", marker), ("explosionEffect", darkExplosion), ("eplosionLocationEffectSec", 1f));
 
         Obj("BossHealLocation", null, new Vector3(-300, 0, 215), "BossHealLocation");
         Particles(Obj("HealEffect", null, new Vector3(-300, 0, 215), "HealEffect"), 5, 0.1f, true);
@@ -264,8 +266,9 @@ public static partial class GameScene
         aura.AddComponent<BossFollow>();
         var bossCanvas = Ui("BossCanvas", null, "BossCanvas");
         Image(Ui("BossHealthBar", bossCanvas.transform, null, false));
-        var activation = Obj("BossActivation", null, new Vector3(-266, 0, 190), null, "Ignore Raycast");
-        Box(activation, new Vector3(2, 4, 12), new Vector3(0, 2, 0), true);
+        // Across every way into the arena: from the start tile (south) and from the north tile (east).
+        var activation = Obj("BossActivation", null, new Vector3(-268, 0, 196), null, "Ignore Raycast");
+        Box(activation, new Vector3(24, 4, 52), new Vector3(0, 2, 0), true);
         activation.AddComponent<BossActivation>();
     }
 

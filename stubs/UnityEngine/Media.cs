@@ -315,7 +315,7 @@ namespace UnityEngine.Audio
 
 namespace UnityEngine.AI
 {
-    /// <summary>Walks its transform straight to its destination at its speed.</summary>
+    /// <summary>Walks its transform straight to its destination at its speed, until it is within its stopping distance.</summary>
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f, stoppingDistance;
@@ -337,7 +337,9 @@ namespace UnityEngine.AI
         {
             if (!enabled || isStopped || !hasPath) return;
             Vector3 d = Flat;
-            float step = Math.Min(speed * deltaTime, d.magnitude - stoppingDistance);
+            // Like Unity's agent it brakes only once inside the stopping distance, so it comes to rest within it.
+            if (d.magnitude <= stoppingDistance) return;
+            float step = Math.Min(speed * deltaTime, d.magnitude);
             if (step <= 1e-5f) return;
             transform.rotation = Quaternion.LookRotation(d);
             transform.position += d.normalized * step;

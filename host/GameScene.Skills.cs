@@ -69,11 +69,12 @@ public static partial class GameScene
         Particles(blast, 1, 0.1f);
         Add<ExplosionSkill1>(explosion, ("explosionEffect", blast));
 
-        // 8 Poison Cloud and 9 Ice Sphere: the orb in the left hand flies out.
+        // 8 Poison Cloud and 9 Ice Sphere: the orb in the left hand flies out, fast enough to reach any point on the
+        // screen before the skill's time is up (else it never comes back to the hand).
         var cloud = Skill(8);
         Particles(cloud, 3, 3f, false, false);
         Sphere(cloud, 3f, true);
-        Add<PoisionCloud>(cloud, ("magicOrbSpeed", 6f), ("targetOffsetY", 1.2f), ("animDuration", 2f));
+        Add<PoisionCloud>(cloud, ("magicOrbSpeed", 25f), ("targetOffsetY", 1.2f), ("animDuration", 2f));
         var ice = Skill(9, null, new Vector3(0, 200, 0));
         Body(ice);
         Particles(ice, 3, 1f, false, false);
@@ -81,7 +82,7 @@ public static partial class GameScene
         Obj("Frost", ice.transform);
         Obj("Shards", ice.transform);
         Obj("IceBall", ice.transform);
-        Add<IceSphere>(ice, ("magicOrbSpeed", 6f), ("damage", 5f), ("animDuration", 2f));
+        Add<IceSphere>(ice, ("magicOrbSpeed", 8f), ("damage", 5f), ("animDuration", 2f));
 
         // 10 Jump Smash: ghost particles, the time warp plane and three force fields.
         var smash = Skill(10);

@@ -61,6 +61,10 @@ public static partial class GameScene
             ("GroundNorth", new Vector3(-241, -1, 201), new Vector3(42, 2, 42)),
         };
         foreach (var (name, center, size) in tiles) Box(Obj(name, null, center, null, "Ground"), size);
+        // Far below, the land under the map that the mouse points at off the tiles (not Ground: no one walks there).
+        Box(Obj("Backdrop", null, new Vector3(-245, -30, 165)), new Vector3(400, 2, 400));
+        // A rock on the start tile that stops kicks and rolls and that no one teleports into.
+        Box(Obj("Rock", null, new Vector3(-262, 1.5f, 130), "WhatIsObstacle", "WhatIsObstacle"), new Vector3(2, 3, 2));
         var pit = Obj("FallDown", null, new Vector3(-218, -4, 145), null, "Ignore Raycast");
         Box(pit, new Vector3(4, 10, 50), default, true);
         Add<FallDownDebug>(pit, ("ground", LayerMask.GetMask("Ground")));

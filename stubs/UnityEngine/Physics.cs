@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine, written for this project: not Unity's code.
-// Physics without gravity or collision response: bodies move by their velocity; overlaps send
-// trigger and collision messages; rays, lines, boxes and spheres are tested against collider bounds.
+// Physics without gravity: bodies move by their velocity and stop at static solid colliders (no other
+// collision response); overlaps send trigger and collision messages; rays, lines, boxes and spheres are tested against collider bounds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,9 +35,22 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The centre of the body's solid colliders, or its position when it has none.</summary>
+        public Vector3 worldCenterOfMass
+        {
+            get
+            {
+                var own = Physics.SolidsOf(this);
+                if (own.Count == 0) return transform.position;
+                Vector3 min = own[0].bounds.min, max = own[0].bounds.max;
+                foreach (var c in own) { min = Vector3.Min(min, c.bounds.min); max = Vector3.Max(max, c.bounds.max); }
+                return (min + max) / 2;
+            }
+        }
+
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
         {
-            Vector3 d = transform.position - explosionPosition;
+            Vector3 d = worldCenterOfMass - explosionPosition;
             float dist = d.magnitude;
             if (explosionRadius > 0 && dist > explosionRadius) return;
             float falloff = explosionRadius > 0 ? 1f - dist / explosionRadius : 1f;
@@ -226,8 +239,9 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
+            var statics = Engine.Live<Collider>().Where(c => c.enabled && !c.isTrigger && c.attachedRigidbody == null).ToList();
             foreach (var rb in Engine.Live<Rigidbody>().ToList())
-                if (!rb.isKinematic && rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * dt;
+                if (!rb.isKinematic && rb.velocity != Vector3.zero) Move(rb, dt, statics);
 
             var cols = Engine.Live<Collider>().Where(c => c.enabled).ToList();
             var shapes = cols.Select(c => (body: c.attachedRigidbody, sphere: c.IsSphere, center: c.IsSphere ? c.WorldCenter : c.bounds.center,
@@ -264,6 +278,51 @@ namespace UnityEngine
             foreach (var pair in now) touching[pair.Key] = pair.Value;
 
             ParticleSystem.CollideAll(cols);
+        }
+
+        internal static List<Collider> SolidsOf(Rigidbody rb) =>
+            rb.GetComponentsInChildren<Collider>().Where(c => c.Usable && !c.isTrigger && c.attachedRigidbody == rb).ToList();
+
+        // A body moves by its velocity axis by axis, and stops (that part of its velocity lost) where one of its solid
+        // colliders would go into a static solid collider (one without a rigidbody), so it rests on the ground and at walls.
+        static void Move(Rigidbody rb, float dt, List<Collider> statics)
+        {
+            var own = SolidsOf(rb);
+            Vector3 v = rb.velocity;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float d = Axis(v, axis) * dt;
+                if (d == 0) continue;
+                float back = 0;
+                foreach (var c in own)
+                    foreach (var s in statics)
+                    {
+                        if (GetIgnoreLayerCollision(c.gameObject.layer, s.gameObject.layer)) continue;
+                        Bounds a = c.bounds, b = s.bounds;
+                        a.center += AxisVector(axis, d);
+                        if (!Overlaps(a, b, axis)) continue;
+                        // How far it went in along the axis, past a touch; a collider already inside stays free.
+                        float depth = d > 0 ? Axis(a.max, axis) - Axis(b.min, axis) : Axis(b.max, axis) - Axis(a.min, axis);
+                        if (depth > Touch && depth - Math.Abs(d) <= Touch) back = Math.Max(back, depth - Touch / 10);
+                    }
+                rb.transform.position += AxisVector(axis, back > 0 ? d - Math.Sign(d) * back : d);
+                if (back > 0) v = v - AxisVector(axis, Axis(v, axis));
+            }
+            rb.velocity = v;
+        }
+
+        const float Touch = 1e-4f;
+        static float Axis(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
+        static Vector3 AxisVector(int axis, float f) => axis == 0 ? new Vector3(f, 0, 0) : axis == 1 ? new Vector3(0, f, 0) : new Vector3(0, 0, f);
+        // Overlapping on the two other axes by more than a touch, and on the moving one at all.
+        static bool Overlaps(Bounds a, Bounds b, int axis)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                float gap = Math.Min(Axis(a.max, i), Axis(b.max, i)) - Math.Max(Axis(a.min, i), Axis(b.min, i));
+                if (gap <= (i == axis ? 0 : Touch)) return false;
+            }
+            return true;
         }
 
         // The trigger side of a pair hears first.

@@ -35,9 +35,22 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The centre of the body's solid colliders, or its position when it has none.</summary>
+        internal Vector3 worldCenterOfMass
+        {
+            get
+            {
+                var own = Physics.SolidsOf(this);
+                if (own.Count == 0) return transform.position;
+                Vector3 min = own[0].bounds.min, max = own[0].bounds.max;
+                foreach (var c in own) { min = Vector3.Min(min, c.bounds.min); max = Vector3.Max(max, c.bounds.max); }
+                return (min + max) / 2;
+            }
+        }
+
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
         {
-            Vector3 d = transform.position - explosionPosition;
+            Vector3 d = worldCenterOfMass - explosionPosition;
             float dist = d.magnitude;
             if (explosionRadius > 0 && dist > explosionRadius) return;
             float falloff = explosionRadius > 0 ? 1f - dist / explosionRadius : 1f;
@@ -265,6 +278,9 @@ namespace UnityEngine
 
             ParticleSystem.CollideAll(cols);
         }
+
+        internal static List<Collider> SolidsOf(Rigidbody rb) =>
+            rb.GetComponentsInChildren<Collider>().Where(c => c.Usable && !c.isTrigger && c.attachedRigidbody == rb).ToList();
 
         // The trigger side of a pair hears first.
         static void Notify((Collider a, Collider b) pair, string message)

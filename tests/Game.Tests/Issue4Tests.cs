@@ -52,9 +52,9 @@ public class Issue4Tests : GameTest
     [Fact]
     public void AnObstacleStopsTheWalk()
     {
-        Do("click -240 162", "run 4");
+        Do("click -263 126", "run 6");
         Assert.False(Player.isMoving);
-        Assert.True(Pos.x < -241f && Vector3.Distance(Pos, new Vector3(-240, 0, 162)) > 1.5f);
+        Assert.True(Pos.z > 129.5f && Vector3.Distance(Pos, new Vector3(-263, 0, 126)) > 2f);
     }
 
     [Fact]

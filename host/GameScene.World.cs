@@ -7,7 +7,7 @@ using static Kit;
 
 public static partial class GameScene
 {
-    static GameObject skeletonPrefab, magePrefab;
+    static GameObject skeletonPrefab, magePrefab, rhinoPrefab, gladiatorPrefab, crabPrefab;
     static readonly int ground = LayerMask.GetMask("Ground"), playerMask = LayerMask.GetMask("Player");
 
     static GameObject Enemy(string name, Vector3 at, float speed = 3.5f)
@@ -31,17 +31,39 @@ public static partial class GameScene
 
     static ParticleSystem Electro(GameObject enemy) => Particles(Child(enemy, "Electro", new Vector3(0, 1, 0)), 1, 0.1f, true, false);
 
+    // A weapon held in front (tag Dagger for the player's check). No animation swings it, so it reaches
+    // less far than the attack range: it hits when the player closes in on the attacking enemy.
+    static void Blade(GameObject enemy, string name) =>
+        Box(Child(enemy, name, new Vector3(0.3f, 1, 0.7f), "Dagger"), new Vector3(0.2f, 0.2f, 0.8f), default, true);
+
     static (string, object)[] Senses(GameObject enemy, float sight, float attack) => new (string, object)[]
     {
         ("whatIsGround", (LayerMask)ground), ("whatIsPlayer", (LayerMask)playerMask), ("sightRange", sight), ("attackRange", attack),
         ("agent", enemy.GetComponent<NavMeshAgent>())
     };
 
+    // The ranged crab, with the point it shoots from; its projectile hurts the player and is gone on any other hit.
+    static GameObject Crab(string name, Vector3 at)
+    {
+        var crab = Enemy(name, at);
+        var projectile = MakePrefab(Obj("CrabProjectile"));
+        Sphere(projectile, 0.2f, true);
+        Body(projectile, false);
+        Add<Projectile>(projectile, ("damageOfEnemyWhoShotThisProctile", 12));
+        var ai = Add<EnemyAI>(crab, Senses(crab, 12, 6f));
+        ai.projectile = projectile;
+        ai.projectilePosition = Child(crab, "ProjectilePosition", new Vector3(0, 1, 0.8f)).transform;
+        ai.walkPointRange = 4;
+        crab.AddComponent<CrabEnemy>();
+        return crab;
+    }
+
+    // Children: 0 dagger, 1 model, 2 health bar canvas, 3 electro particles, 4 feet.
     static GameObject Skeleton(string name, Vector3 at)
     {
         var s = Enemy(name, at);
-        Legacy(s, ("idle", 1), ("run", 0.8f), ("attack", 1), ("waitingforbattle", 2), ("gethit", 0.5f), ("die", 1.5f), ("dance", 2), ("gotstunned", 1));
-        Box(Child(s, "Dagger", new Vector3(0.3f, 1, 0.9f), "Dagger"), new Vector3(0.2f, 0.2f, 1.2f), default, true);
+        Legacy(s, ("idle", 1), ("run", 0.8f), ("attack", 1), ("waitingforbattle", 2), ("gethit", 0.5f), ("die", 2.5f), ("dance", 2), ("gotstunned", 1));
+        Blade(s, "Dagger");
         Child(s, "Model", Vector3.zero);
         var bar = HealthBar(s);
         Electro(s);
@@ -54,10 +76,11 @@ public static partial class GameScene
         return s;
     }
 
+    // Children: 0 model, 1 staff, 2 health bar canvas, 3 electro particles, 4 shoot location (turned back, as BlueBallMove flies back).
     static GameObject Mage(string name, Vector3 at)
     {
         var m = Enemy(name, at);
-        Legacy(m, ("idle", 1), ("run", 0.8f), ("attack", 1), ("gethit", 0.5f), ("die", 1.5f), ("dance", 2), ("gotstunned", 1));
+        Legacy(m, ("idle", 1), ("run", 0.8f), ("attack", 1), ("gethit", 0.5f), ("die", 2.5f), ("dance", 2), ("gotstunned", 1));
         Child(m, "Model", Vector3.zero);
         Child(m, "Staff", new Vector3(0.3f, 1, 0.3f));
         var bar = HealthBar(m);
@@ -69,10 +92,46 @@ public static partial class GameScene
         Body(ball);
         Add<BlueBallMove>(ball, ("speed", 0.1f), ("blueBallDamage", 15));
         Add<DestroyObject>(ball, ("destroyDelayTimer", 4f));
-        Add<MageSkeletonAI>(m, Senses(m, 8, 6f)).projectile = ball;
-        Set(m.GetComponent<MageSkeletonAI>(), "hpSlider", bar);
-        Set(m.GetComponent<MageSkeletonAI>(), "shootEffect", ball);
+        var ai = Add<MageSkeletonAI>(m, Senses(m, 8, 6f));
+        ai.projectile = ball;
+        Set(ai, "hpSlider", bar);
+        Set(ai, "shootEffect", ball);
         return m;
+    }
+
+    // Children: 0 claws, 1 model, 2 health bar canvas, 3 electro particles, 4 the jump attack's collider.
+    static GameObject Rhino(string name, Vector3 at)
+    {
+        var rhino = Enemy(name, at);
+        rhino.AddComponent<Animator>();
+        Box(Child(rhino, "Claws", new Vector3(0, 1, 0.9f), "Claws"), new Vector3(0.8f, 0.4f, 0.6f), default, true);
+        Child(rhino, "Model", Vector3.zero);
+        var bar = HealthBar(rhino);
+        Electro(rhino);
+        Box(Child(rhino, "ClawJumpAttack", new Vector3(0, 1, 1.2f), "ClawJumpAttack"), new Vector3(2, 1, 2), default, true);
+        var ai = Add<RhinoEnemyAI>(rhino, Senses(rhino, 8, 2f));
+        foreach (var (f, v) in new (string, object)[] { ("hpSlider", bar), ("secStartRange", 3), ("secEndRange", 5), ("clawJumpAttackDamage", 25) })
+            Set(ai, f, v);
+        return rhino;
+    }
+
+    // Children: 0 sword, 1 model, 2 health bar canvas, 3 electro particles, 4 the bones down to the shield's collider.
+    static GameObject Gladiator(string name, Vector3 at)
+    {
+        var gladiator = Enemy(name, at);
+        Legacy(gladiator, ("idle", 1), ("run", 0.8f), ("attack", 1), ("gethit", 0.6f), ("die", 2.5f), ("dance", 2), ("gotstunned", 1));
+        Blade(gladiator, "Sword");
+        Child(gladiator, "Model", Vector3.zero);
+        var bar = HealthBar(gladiator);
+        Electro(gladiator);
+        var bone = Child(gladiator, "Bip01", Vector3.zero);
+        foreach (var part in "Bip01 Pelvis/Bip01 Spine/Chest/Bip01 Neck/Bip01 L Clavicle/L_Shoulder/L_Forearm/L_Hand/bronzeshield".Split('/'))
+            bone = Child(bone, part, Vector3.zero);
+        Box(Child(bone, "Collider", new Vector3(0, 1, 1.4f), "GladiatorShield"), new Vector3(1.2f, 1, 2), default, true);
+        var ai = Add<GladiatorSkeletonAI>(gladiator, Senses(gladiator, 8, 2f));
+        foreach (var (f, v) in new (string, object)[] { ("hpSlider", bar), ("shieldAttack", 20), ("startRange", 3), ("endRange", 5), ("attackSpeed", 0.5f), ("health", 120f) })
+            Set(ai, f, v);
+        return gladiator;
     }
 
     static void Waypoints(string kind, params Vector3[] points)
@@ -80,55 +139,24 @@ public static partial class GameScene
         for (int i = 0; i < points.Length; i++) Obj(kind + "Waypoint" + (i + 1), null, points[i]);
     }
 
+    // One of each kind on the east ground tile, and a prefab of each for the spawners.
     static partial void Enemies()
     {
         // The ranged crab first: the homing missile looks for the first enemy.
-        var crab = Enemy("Crab", new Vector3(-205, 0, 125));
-        var projectile = MakePrefab(Obj("CrabProjectile"));
-        Sphere(projectile, 0.2f, true);
-        Body(projectile, false);
-        Add<Projectile>(projectile, ("damageOfEnemyWhoShotThisProctile", 12));
-        var ai = Add<EnemyAI>(crab, Senses(crab, 12, 6f));
-        ai.projectile = projectile;
-        ai.projectilePosition = Child(crab, "ProjectilePosition", new Vector3(0, 1, 0.8f)).transform;
-        ai.walkPointRange = 4;
-        crab.AddComponent<CrabEnemy>();
-
+        Crab("Crab", new Vector3(-205, 0, 125));
         Skeleton("Skeleton", new Vector3(-205, 0, 140));
-        skeletonPrefab = MakePrefab(Skeleton("SkeletonPrefab", Vector3.zero));
-
         Waypoints("Mage", new Vector3(-200, 0, 150), new Vector3(-196, 0, 150), new Vector3(-196, 0, 156), new Vector3(-200, 0, 156));
         Mage("MageSkeleton", new Vector3(-200, 0, 150));
-        magePrefab = MakePrefab(Mage("MagePrefab", Vector3.zero));
-
         Waypoints("Rhino", new Vector3(-208, 0, 165), new Vector3(-202, 0, 165), new Vector3(-202, 0, 171), new Vector3(-208, 0, 171));
-        var rhino = Enemy("Rhino", new Vector3(-208, 0, 165));
-        rhino.AddComponent<Animator>();
-        Box(Child(rhino, "Claws", new Vector3(0, 1, 0.9f), "Claws"), new Vector3(0.8f, 0.4f, 0.6f), default, true);
-        Child(rhino, "Model", Vector3.zero);
-        var rhinoBar = HealthBar(rhino);
-        Electro(rhino);
-        Box(Child(rhino, "ClawJumpAttack", new Vector3(0, 1, 1.2f), "ClawJumpAttack"), new Vector3(2, 1, 2), default, true);
-        Add<RhinoEnemyAI>(rhino, Senses(rhino, 8, 2f));
-        Set(rhino.GetComponent<RhinoEnemyAI>(), "hpSlider", rhinoBar);
-        Set(rhino.GetComponent<RhinoEnemyAI>(), "secStartRange", 3);
-        Set(rhino.GetComponent<RhinoEnemyAI>(), "secEndRange", 5);
-        Set(rhino.GetComponent<RhinoEnemyAI>(), "clawJumpAttackDamage", 25);
-
+        Rhino("Rhino", new Vector3(-208, 0, 165));
         Waypoints("Gladiator", new Vector3(-212, 0, 128), new Vector3(-212, 0, 134), new Vector3(-198, 0, 134), new Vector3(-198, 0, 128));
-        var gladiator = Enemy("Gladiator", new Vector3(-212, 0, 128));
-        Legacy(gladiator, ("idle", 1), ("run", 0.8f), ("attack", 1), ("gethit", 0.6f), ("die", 1.5f), ("dance", 2), ("gotstunned", 1));
-        Box(Child(gladiator, "Sword", new Vector3(0.3f, 1, 0.9f), "Dagger"), new Vector3(0.2f, 0.2f, 1.2f), default, true);
-        Child(gladiator, "Model", Vector3.zero);
-        var gladiatorBar = HealthBar(gladiator);
-        Electro(gladiator);
-        var bone = Child(gladiator, "Bip01", Vector3.zero);
-        foreach (var part in "Bip01 Pelvis/Bip01 Spine/Chest/Bip01 Neck/Bip01 L Clavicle/L_Shoulder/L_Forearm/L_Hand/bronzeshield".Split('/'))
-            bone = Child(bone, part, Vector3.zero);
-        Box(Child(bone, "Collider", new Vector3(0, 1, 1.2f), "GladiatorShield"), new Vector3(1, 1, 1.4f), default, true);
-        Add<GladiatorSkeletonAI>(gladiator, Senses(gladiator, 8, 2f));
-        foreach (var (f, v) in new (string, object)[] { ("hpSlider", gladiatorBar), ("shieldAttack", 20), ("startRange", 3), ("endRange", 5), ("attackSpeed", 0.5f), ("health", 120f) })
-            Set(gladiator.GetComponent<GladiatorSkeletonAI>(), f, v);
+        Gladiator("Gladiator", new Vector3(-212, 0, 128));
+
+        skeletonPrefab = MakePrefab(Skeleton("SkeletonPrefab", Vector3.zero));
+        magePrefab = MakePrefab(Mage("MagePrefab", Vector3.zero));
+        rhinoPrefab = MakePrefab(Rhino("RhinoPrefab", Vector3.zero));
+        gladiatorPrefab = MakePrefab(Gladiator("GladiatorPrefab", Vector3.zero));
+        crabPrefab = MakePrefab(Crab("CrabPrefab", Vector3.zero));
     }
 
     // A spawner room: walls, the spawner trigger, the door, two gates (children 3, 4), their stop points (5, 6) and dust (7, 8).
@@ -158,7 +186,7 @@ public static partial class GameScene
         var portal1 = Particles(Child(room, "Portal1", new Vector3(-3, 1, 4)), 1, 0.1f, true, false);
         var portal2 = Particles(Child(room, "Portal2", new Vector3(3, 1, 4)), 1, 0.1f, true, false);
         var points = new[] { Child(room, "SpawnPoint1", new Vector3(-3, 0, 4)).transform, Child(room, "SpawnPoint2", new Vector3(3, 0, 4)).transform };
-        Add<EnemySpawnerSystem>(spawner, ("enemys", new[] { skeletonPrefab, magePrefab }), ("enemyCounter1", 2), ("enemyCounter2", 1),
+        Add<EnemySpawnerSystem>(spawner, ("enemys", new[] { skeletonPrefab, magePrefab, rhinoPrefab, gladiatorPrefab, crabPrefab }), ("enemyCounter1", 2), ("enemyCounter2", 1),
             ("enemyIndex1", 0), ("enemyIndex2", 1), ("enemySpawnIndex1", 0), ("enemySpawnIndex2", 1), ("enemySpawnTransforms", points),
             ("spawnDelay", 1f), ("spawn2SortsOfEnemeies", true), ("ps", portal1), ("ps2", portal2));
     }

@@ -41,6 +41,7 @@ public class RhinoEnemyAI : EnemyAI
 
         playerTransform = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>();
         playercontroller = playerTransform.GetComponent<PlayerController>();
+        playerStats = playerTransform.GetComponent<PlayerStats>();
         psElectroRhino = transform.GetChild(3).GetComponent<ParticleSystem>();
         waypoint1 = GameObject.Find("RhinoWaypoint1").GetComponent<Transform>();
         waypoint2 = GameObject.Find("RhinoWaypoint2").GetComponent<Transform>();

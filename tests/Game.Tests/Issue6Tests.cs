@@ -1,0 +1,349 @@
+// Issue 6: the enemies and the spawner rooms of GameScene, against the player.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Issue6Tests : GameTest
+{
+    // Open ground on the start tile, away from every enemy.
+    static readonly Vector3 Quiet = new Vector3(-240, 0, 160), Room = new Vector3(-230, 0, 210);
+    const string Spawner = "SpawnerRoom/Spawner EnemySpawnerSystem.";
+    const string Shield = "L_Hand/bronzeshield/Collider";
+
+    // The player's health has filled up (240) when a test begins.
+    public Issue6Tests() : base("GameScene") => Do("run 0.1", "set Player PlayerStats._hp 239", "run 0.1");
+
+    static string F(float f) => f.ToString(CultureInfo.InvariantCulture);
+    static void Place(string path, Vector3 at) => Do($"set {path} Transform.position ({F(at.x)}, {F(at.y)}, {F(at.z)})");
+    static Vector3 Pos(string path) => Go(path).transform.position;
+    static bool Playing(string path, string clip) => Get<Animation>(path).IsPlaying(clip);
+
+    // The enemy stands on the quiet ground, the player `gap` south of it.
+    static T Meet<T>(string enemy, float gap) where T : EnemyAI
+    {
+        Place(enemy, Quiet);
+        Place("Player", Quiet - new Vector3(0, 0, gap));
+        return Get<T>(enemy);
+    }
+
+    // The player walks up to `stop` from the enemy's centre.
+    static void CloseIn(string enemy, float stop)
+    {
+        Vector3 e = Pos(enemy), d = (Pos("Player") - e).normalized * stop;
+        Do($"click {F(e.x + d.x)} {F(e.z + d.z)}");
+    }
+
+    static EnemyAI[] Near(Vector3 at, float radius) =>
+        Physics.OverlapSphere(at, radius, LayerMask.GetMask("Enemy")).Select(c => c.GetComponent<EnemyAI>()).ToArray();
+
+    // Dying: the kill counts, the player gets its 10 EXP and 20 gold, and it is gone 2 s later.
+    static void Died(EnemyAI enemy)
+    {
+        Assert.True(enemy.isDying && GameManager.instance.killTracker == 1 && Stats.Experience == 10 && Stats.Gold == 20);
+        Do("run 2");
+        Assert.True(enemy == null);
+    }
+
+    [Fact]
+    public void OutOfEveryRangeTheEnemiesPatrolAndNoneAttacks()
+    {
+        var crab = Get<EnemyAI>("Crab");
+        var skeleton = Get<SkeletonAI>("Skeleton");
+        var walkers = new EnemyAI[] { Get<MageSkeletonAI>("MageSkeleton"), Get<RhinoEnemyAI>("Rhino"), Get<GladiatorSkeletonAI>("Gladiator") };
+        var seen = walkers.Select(_ => "").ToArray();
+        Vector3 crabStart = Pos("Crab");
+        var points = new HashSet<Vector3>();
+        bool waited = false;
+        for (int f = 0; f < 300; f++)
+        {
+            Do("run 0.02");
+            waited |= Playing("Skeleton", "waitingforbattle");
+            points.Add(skeleton.walkPoint);
+            for (int i = 0; i < walkers.Length; i++)
+            {
+                var hits = Enumerable.Range(1, 3).Count(n => Field<bool>(walkers[i], "hitWaypoint" + n)).ToString();
+                if (!seen[i].EndsWith(hits)) seen[i] += hits;
+            }
+        }
+        Assert.True(crab.walkPointSet && Physics.Raycast(crab.walkPoint, Vector3.down, 3, LayerMask.GetMask("Ground")));
+        Assert.True(Vector3.Distance(crabStart, Pos("Crab")) > 1);
+        Assert.True(waited && points.Count >= 2);
+        Assert.True(seen[0].StartsWith("1230") && seen[1].StartsWith("1230") && seen[2].StartsWith("123"), string.Join(" ", seen));
+        Assert.Equal(240, Stats.HP);
+        Assert.False(Printed("Sound: SkeletonSwing"));
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void CrabChasesThenStandsFacingThePlayerAndShootsHimEveryTwoSeconds()
+    {
+        var crab = Meet<EnemyAI>("Crab", 10);
+        Do("run 0.5");
+        Assert.True(Pos("Crab").z < Quiet.z - 1);
+        Do("run 1");
+        Assert.True(Stats.HP == 228 && Count("Sound: CrabProjectileImpact") == 1);
+        Assert.Equal(Pos("Crab"), crab.agent.destination);
+        Assert.True(Vector3.Dot(crab.transform.forward, (Pos("Player") - Pos("Crab")).normalized) > 0.99f);
+        Do("run 2");
+        Assert.Equal(216, Stats.HP);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void CrabProjectilePassesEnemiesAndIsGoneOnAnythingElse()
+    {
+        Meet<EnemyAI>("Crab", 5);
+        Place("MageSkeleton", Quiet - new Vector3(0, 0, 2.5f));
+        Do("run 0.3");
+        Assert.Equal(228, Stats.HP);
+        // Next shot: the player stands in the shop (which heals him), its trigger in the way.
+        Place("Crab", new Vector3(-235, 0, 135));
+        Place("Player", new Vector3(-235, 0, 129.5f));
+        Do("run 1.5");
+        int flying = 0;
+        for (int f = 0; f < 20; f++, Do("run 0.02")) flying += Go("CrabProjectile(Clone)") != null ? 1 : 0;
+        Assert.InRange(flying, 1, 3);
+        Assert.True(Stats.HP == 240 && Count("Sound: CrabProjectileImpact") == 1);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void CrabLoses25ToEachExplosionOrSkillHitAndIsGoneAtZero()
+    {
+        var crab = Get<CrabEnemy>("Crab");
+        var blast = new GameObject("Blast");
+        Kit.Sphere(blast, 1, true);
+        Kit.Body(blast);
+        void Strike(string tag)
+        {
+            blast.tag = tag;
+            blast.transform.position = crab.transform.position;
+            blast.SetActive(true);
+            Do("run 0.04");
+            blast.SetActive(false);
+            Do("run 0.02");
+        }
+        Strike("ExplosionRange");
+        Assert.Equal(75, crab.crabHealth);
+        Strike("Skill");
+        Strike("Skill");
+        Assert.Equal(25, crab.crabHealth);
+        Strike("Skill");
+        Assert.True(crab == null);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void SkeletonChasesStabsThePlayerWhoClosesInAndDancesOnHisDeath()
+    {
+        var skeleton = Meet<SkeletonAI>("Skeleton", 4);
+        Do("set Player PlayerStats._hp 10", "run 0.3");
+        Assert.True(Playing("Skeleton", "run") && skeleton.agent.destination == Pos("Player"));
+        Do("run 0.4");
+        Assert.True(Playing("Skeleton", "attack") && Stats.HP == 10);
+        CloseIn("Skeleton", 1);
+        Do("run 0.3");
+        Assert.True(Printed("Sound: GetsHitBySkeleton") && GameManager.instance.playerIsDead);
+        Do("run 0.1");
+        Assert.True(Playing("Skeleton", "dance"));
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void SkeletonHitWidensItsSightItsBarFollowsAndAtZeroItDiesAndPays()
+    {
+        var skeleton = Get<SkeletonAI>("Skeleton");
+        skeleton.TakeDamage(30);
+        Assert.True(Playing("Skeleton", "gethit") && skeleton.sightRange == 25);
+        Do("run 1");
+        Assert.InRange(Field<Image>(skeleton, "hpSlider").fillAmount, 0.69f, 0.72f);
+        var canvas = Go("Skeleton/HpCanvas").transform;
+        Assert.True(Vector3.Dot(canvas.forward, (Camera.main.transform.position - canvas.position).normalized) > 0.99f);
+        skeleton.TakeDamage(70);
+        Do("run 0.1");
+        Assert.True(Playing("Skeleton", "die"));
+        Died(skeleton);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void SkeletonStunnedShakesWithElectroAndIgnoresAnInvisiblePlayer()
+    {
+        var skeleton = Get<SkeletonAI>("Skeleton");
+        var electro = Get<ParticleSystem>("Skeleton/Electro");
+        skeleton.ApplyStunCoroutine(null, 1, "gotstunned");
+        Do("run 0.1");
+        Assert.True(skeleton.isStunned && skeleton.agent.speed == 0 && Playing("Skeleton", "gotstunned") && electro.isPlaying && Printed("Sound: Electrocuted"));
+        Do("run 1");
+        Assert.True(!skeleton.isStunned && skeleton.agent.speed == 3.5f && !electro.isPlaying);
+
+        Do("set Player PlayerController.isInvisible true");
+        Meet<SkeletonAI>("Skeleton", 3);
+        Do("run 1");
+        Assert.True(skeleton.playerInSightRange && Vector3.Distance(Pos("Skeleton"), Pos("Player")) > 2.5f);
+        Assert.False(Printed("Sound: SkeletonSwing"));
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void MageChasesShootsABlueBallThatHurtsThePlayerAndDiesLikeTheSkeleton()
+    {
+        var mage = Meet<MageSkeletonAI>("MageSkeleton", 7);
+        Do("run 0.1");
+        Assert.Equal(Pos("Player"), mage.agent.destination);
+        Do("run 0.5");
+        Assert.True(Playing("MageSkeleton", "attack"));
+        var ball = Go("BlueBall(Clone)").transform;
+        float z = ball.position.z;
+        Do("run 0.1");
+        Assert.True(ball.position.z < z - 0.4f);
+        Do("run 1");
+        Assert.True(Stats.HP == 225 && Printed("Sound: GetsHitByMage"));
+        mage.TakeDamage(100);
+        Do("run 0.1");
+        Assert.True(Playing("MageSkeleton", "die"));
+        Died(mage);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void RhinoClawsThePlayerWhoClosesInJumpsAtHimEveryFewSecondsAndSitsDead()
+    {
+        var rhino = Meet<RhinoEnemyAI>("Rhino", 3);
+        Do("run 0.3");
+        CloseIn("Rhino", 1.2f);
+        Do("run 0.5");
+        Assert.True(Stats.HP == 230 && Printed("Sound: GetsHitByRhinoClaws"));
+        var jump = Go("Rhino/ClawJumpAttack");
+        int on = 0;
+        for (int f = 0; f < 200; f++, Do("run 0.02")) on += jump.activeSelf ? 1 : 0;
+        Assert.InRange(on, 1, 10);
+        Assert.True(Stats.HP == 205 && Printed("Sound: GetsHitByRhinoJump"));
+        rhino.TakeDamage(100);
+        Do("run 0.1");
+        Assert.Equal("Sit_Dead_1", rhino.GetComponent<Animator>().playedState);
+        Died(rhino);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void GladiatorBashesWithItsShieldWhenReadyThenStabsWithItsSword()
+    {
+        Do("run 4.1");
+        var gladiator = Meet<GladiatorSkeletonAI>("Gladiator", 2.3f);
+        Do("run 0.1");
+        Assert.True(Go(Shield).activeSelf && Playing("Gladiator", "gethit") && Printed("Sound: GladiShieldImpact"));
+        Assert.Equal(220, Stats.HP);
+        Do("run 0.6");
+        Assert.False(Go(Shield).activeSelf);
+        Do("run 1.5");
+        Assert.True(Playing("Gladiator", "attack"));
+        CloseIn("Gladiator", 1.2f);
+        Do("run 0.4");
+        Assert.Equal(210, Stats.HP);
+        gladiator.TakeDamage(120);
+        Do("run 0.1");
+        Assert.True(Playing("Gladiator", "die"));
+        Died(gladiator);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void EnemySpawnerPutsOutASkeletonEveryFiveSecondsStrongerByTheKills()
+    {
+        var first = Get<SkeletonAI>("SkeletonPrefab(Clone)");
+        Assert.True(first.health == 100 && Vector3.Distance(Pos("EnemySpawner"), first.transform.position) < 1);
+        first.TakeDamage(200);
+        Do("run 4.6");
+        Assert.Null(Go("SkeletonPrefab(Clone)"));
+        Do("run 0.3");
+        Assert.Equal(105, Get<SkeletonAI>("SkeletonPrefab(Clone)").health);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void SpawnerRoomClosesSpawnsTwoKindsThroughShrinkingPortalsAndOpensWhenAllAreKilled()
+    {
+        var portals = new[] { Get<ParticleSystem>("SpawnerRoom/Portal1"), Get<ParticleSystem>("SpawnerRoom/Portal2") };
+        var gate = Go("SpawnerRoom/Gate1");
+        Place("Player", Room - new Vector3(0, 0, 6));
+        Do($"click {F(Room.x)} {F(Room.z)}", "run 0.6");
+        Assert.True(gate.activeSelf && Go("SpawnerRoom/Gate2").activeSelf && portals.All(p => p.isPlaying));
+        Do("run 2");
+        Assert.True(Near(Room, 8).Length == 2 && portals[0].main.startSize.constant == 0.5f);
+        Do("run 1");
+        var enemies = Near(Room, 8);
+        Assert.True(enemies.OfType<SkeletonAI>().Count() == 2 && enemies.OfType<MageSkeletonAI>().Count() == 1 && portals.All(p => !p.isPlaying));
+        foreach (var e in enemies) e.TakeDamage(500);
+        Do("run 0.1");
+        Assert.True(Count("Sound: SecretDoor") == 2 && Get<ParticleSystem>("SpawnerRoom/Dust1").isPlaying);
+        float y = gate.transform.position.y;
+        Do("run 1");
+        Assert.InRange(gate.transform.position.y, Pos("SpawnerRoom/GateStop1").y, y - 0.5f);
+        Do("run 5");
+        Assert.Null(Go("SpawnerRoom"));
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void SpawnerRoomOfOneKindSpawnsThemOneByOneEachStrongerByTheKillsMade()
+    {
+        Do($"set {Spawner}spawn2SortsOfEnemeies false", $"set {Spawner}enemyIndex1 3", $"set {Spawner}enemyCounter1 2");
+        Place("Player", Room);
+        Do("run 2.1");
+        var first = Near(Room, 8).OfType<GladiatorSkeletonAI>().Single();
+        Assert.Equal(120, first.health);
+        first.TakeDamage(200);
+        Do("run 1");
+        var second = Near(Room, 8).OfType<GladiatorSkeletonAI>().Single();
+        Assert.Equal(125, second.health);
+        Assert.Null(Get<ParticleSystem>("SpawnerRoom/Portal1"));
+        second.TakeDamage(200);
+        Do("run 0.1");
+        Assert.Equal(2, Count("Sound: SecretDoor"));
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void StatusEffectsTickStunAndTimeOutOnAnyEnemy()
+    {
+        var crab = Get<EnemyAI>("Crab");
+        crab.TakeDamageOverTimeCoroutine(10, 0.5f, 0, 10);
+        Do("run 1.2");
+        Assert.Equal(70, crab.health);
+        crab.StopTakeDamageOverTimeCoroutine();
+        Do("run 1");
+        Assert.Equal(70, crab.health);
+        crab.TakeDamageOverTimeCoroutine(30, 0.1f, 0, 10);
+        Do("run 0.5");
+        Assert.True(crab == null);
+
+        var rhino = Get<RhinoEnemyAI>("Rhino");
+        var animator = rhino.GetComponent<Animator>();
+        rhino.ApplyStunCoroutine(null, 0.5f, "isStunned");
+        Do("run 0.1");
+        var at = Pos("Rhino");
+        Do("run 0.2");
+        Assert.True(rhino.isStunned && rhino.agent.speed == 0 && animator.GetBool("isStunned") && Pos("Rhino") == at);
+        Do("run 0.3");
+        Assert.True(!rhino.isStunned && rhino.agent.speed == 3.5f && !animator.GetBool("isStunned"));
+
+        string[] flags = { "gotHitByElectroSword", "isStunned", "gotHitByPoisonCloud", "isSlowed", "isInsideOfPoisonCloud" };
+        foreach (var f in flags)
+        {
+            Kit.Set(rhino, f, true);
+            rhino.DisableBoolAfterDelayCoroutine(0.3f, f);
+        }
+        rhino.DisableBoolAfterDelayCoroutine(0.3f, "isFrozen");
+        Do("run 0.2");
+        Assert.All(flags, f => Assert.True(Kit.Get<bool>(rhino, f)));
+        Assert.False(Printed("Bool not found!"));
+        Do("run 0.2");
+        Assert.All(flags, f => Assert.False(Kit.Get<bool>(rhino, f)));
+        Assert.Equal(1, Count("Bool not found!"));
+        NoScriptErrors();
+    }
+}

@@ -62,9 +62,11 @@ public static partial class GameScene
             ("whatIsGround", LayerMask.GetMask("Ground")), ("checkBeforeTpingThere", LayerMask.GetMask("WhatIsObstacle")),
             ("fadeIn", AnimationCurve.Linear(0, 0, 1, 1)), ("fadeOut", AnimationCurve.Linear(0, 1, 1, 0)));
 
-        // 7 Explosion: its range (tag ExplosionRange) shows at the clicked point.
+        // 7 Explosion: its range (tag ExplosionRange) shows at the clicked point. It lies on the Skill layer, which the
+        // project's collision matrix keeps apart from Default, so an enemy's weapon and feet don't take the blast again.
         var explosion = Skill(7);
-        var blast = Obj("ExplosionEffect", explosion.transform, Vector3.zero, "ExplosionRange");
+        var blast = Obj("ExplosionEffect", explosion.transform, Vector3.zero, "ExplosionRange", "Skill");
+        Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Skill"), LayerMask.NameToLayer("Default"));
         Sphere(blast, 5f, true);
         Particles(blast, 1, 0.1f);
         Add<ExplosionSkill1>(explosion, ("explosionEffect", blast));

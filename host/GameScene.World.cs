@@ -48,7 +48,8 @@ public static partial class GameScene
         var ai = Add<SkeletonAI>(s, Senses(s, 6, 1.5f));
         Set(ai, "walkPointRange", 5f);
         Set(ai, "hpSlider", bar);
-        var feet = Child(s, "Feet", new Vector3(0, 0.1f, 0));
+        // The feet trigger stands just clear of the ground: the ground's own trigger stay would clear the crystal rain's tick.
+        var feet = Child(s, "Feet", new Vector3(0, 0.15f, 0));
         Box(feet, new Vector3(0.6f, 0.2f, 0.6f), default, true);
         Add<DamageEnemyJHEditon>(feet, ("sAI", ai));
         return s;

@@ -249,15 +249,16 @@ public class Issue7Tests : GameTest
     }
 
     [Fact]
-    public void AimedWhereNothingIsHitTheExplosionAndTheRainShowNowhere()
+    public void AimedWhereNothingIsHitTheExplosionAndTheRainPlayOutHarmlessly()
     {
         var skeleton = Still("Skeleton", -205, 140);
         Do("key Tab", "press Skill0", "key Alpha2", "key Tab");
         Cast(7, -218, 100);
-        Do("run 1.1", "key Alpha2", "run 2.5");
-        Assert.False(Printed("Sound: Explosion"));
-        Near(Vector3.zero, Go("ExplosionEffect").transform.position);
-        Near(new Vector3(0, 5, 0), Go("CrystalRainEffect").transform.position);
+        Do("run 1.1");
+        Assert.False(Go("Explosion").activeSelf);
+        Do("key Alpha2", "run 10.1");
+        Assert.False(Go("CrystalRain").activeSelf);
+        Assert.False(Player.skillSelected);
         Assert.Equal(1000f, skeleton.health);
         NoScriptErrors();
     }

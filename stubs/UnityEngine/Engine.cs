@@ -115,8 +115,6 @@ namespace UnityEngine
             foreach (var c in Live<Component>().ToList()) c.FrameUpdate(Time.deltaTime);
             RunCoroutines();
             Broadcast("LateUpdate");
-            Time.time += Time.deltaTime;
-            Time.unscaledTime += FrameTime;
             ProcessDestroyQueue();
             if (pendingScene != null)
             {
@@ -491,15 +489,12 @@ namespace UnityEngine
         public static float timeScale { get => frameScale; set => frameScale = value < 0 ? 0 : value; }
         public static float deltaTime => inFixedStep ? Engine.FrameTime : Engine.FrameTime * frameScale;
         public static float fixedDeltaTime => Engine.FrameTime;
-        public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
     }
 
     public static class Debug
     {
         public static void Log(object message) => Engine.Print(message?.ToString() ?? "Null");
         public static void LogWarning(object message) => Engine.Print("Warning: " + message);
-        public static void LogError(object message) => Engine.Print("Error: " + message);
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 

@@ -28,7 +28,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1f;
     }
 
     public class Material : Object

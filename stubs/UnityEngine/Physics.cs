@@ -14,14 +14,11 @@ namespace UnityEngine
         bool kinematic;
         public Vector3 velocity;
         public float mass = 1f;
-        public bool useGravity = true;
         public bool isKinematic
         {
             get => kinematic;
             set { kinematic = value; if (value) velocity = Vector3.zero; }
         }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {

@@ -20,7 +20,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && buttonHeld;
         public static bool GetMouseButtonDown(int button) => button == 0 && buttonDown;
 
@@ -109,7 +108,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() => !string.IsNullOrEmpty(name);
         public static bool operator ==(Scene a, Scene b) => a.name == b.name;
         public static bool operator !=(Scene a, Scene b) => a.name != b.name;
         public override bool Equals(object o) => o is Scene s && s == this;

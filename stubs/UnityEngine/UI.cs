@@ -15,7 +15,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToList()) l(); }
     }
 
@@ -23,7 +22,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg0) { foreach (var l in listeners.ToList()) l(arg0); }
     }
 }
@@ -59,7 +57,6 @@ namespace UnityEngine.UI
 
     public class RawImage : Graphic
     {
-        public Texture texture;
         public Rect uvRect = new Rect(0, 0, 1, 1);
     }
 
@@ -76,7 +73,6 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour
     {
-        public bool interactable = true;
         public ColorBlock colors = new ColorBlock { fadeDuration = 0.1f };
     }
 

@@ -28,6 +28,18 @@ public abstract class GameTest
     }
 
     protected static GameObject Go(string path) => Engine.FindAny(path);
+    protected static bool Active(string path) => Go(path).activeSelf;
+    protected static Vector3 At(string path) => Go(path).transform.position;
+    protected static void Place(string path, Vector3 at) => Do(System.FormattableString.Invariant($"set {path} Transform.position {at.x},{at.y},{at.z}"));
+    protected static void Place(string path, float x, float z) => Place(path, new Vector3(x, 0, z));
+
+    /// <summary>Unlocks a skill in the tree, equips it (a move into the Q slot, others into slot 1), closes the tree, aims and casts.</summary>
+    protected static void Cast(int skill, float x, float z)
+    {
+        string key = skill is 4 or 5 or 6 or 13 ? "Q" : "Alpha1";
+        Do("set SkillTreeCanvas Skilltree.skillPoints 20", "key Tab", "press Skill" + skill, "key " + key, "key Tab",
+            System.FormattableString.Invariant($"mouse {x} {z}"), "key " + key);
+    }
     protected static T Get<T>(string path) => Go(path).GetComponent<T>();
     protected static T Field<T>(object target, string field) => Kit.Get<T>(target, field);
     protected static int Count(string line) => Engine.Output.Count(l => l == line);

@@ -12,7 +12,6 @@ public class Issue10Tests : GameTest
     public Issue10Tests() : base("GameScene") { }
 
     static Inventory Inv => Get<Inventory>("Inventory");
-    static bool Active(string path) => Go(path).activeSelf;
     static bool InventoryOpen => Panels.All(Active);
     static bool InventoryClosed => !Panels.Any(Active);
     static Image ItemImage(int kind) => Get<Image>(Panels[kind] + "/Slot/ItemButton/ItemImage");

@@ -17,8 +17,6 @@ public class Issue6Tests : GameTest
     public Issue6Tests() : base("GameScene") => Do("run 0.1", "set Player PlayerStats._hp 239", "run 0.1");
 
     static string F(float f) => f.ToString(CultureInfo.InvariantCulture);
-    static void Place(string path, Vector3 at) => Do($"set {path} Transform.position ({F(at.x)}, {F(at.y)}, {F(at.z)})");
-    static Vector3 Pos(string path) => Go(path).transform.position;
     static bool Playing(string path, string clip) => Get<Animation>(path).IsPlaying(clip);
 
     // The enemy stands on the quiet ground, the player `gap` south of it.
@@ -32,7 +30,7 @@ public class Issue6Tests : GameTest
     // The player walks up to `stop` from the enemy's centre.
     static void CloseIn(string enemy, float stop)
     {
-        Vector3 e = Pos(enemy), d = (Pos("Player") - e).normalized * stop;
+        Vector3 e = At(enemy), d = (At("Player") - e).normalized * stop;
         Do($"click {F(e.x + d.x)} {F(e.z + d.z)}");
     }
 
@@ -54,7 +52,7 @@ public class Issue6Tests : GameTest
         var skeleton = Get<SkeletonAI>("Skeleton");
         var walkers = new EnemyAI[] { Get<MageSkeletonAI>("MageSkeleton"), Get<RhinoEnemyAI>("Rhino"), Get<GladiatorSkeletonAI>("Gladiator") };
         var seen = walkers.Select(_ => "").ToArray();
-        Vector3 crabStart = Pos("Crab");
+        Vector3 crabStart = At("Crab");
         var points = new HashSet<Vector3>();
         bool waited = false;
         for (int f = 0; f < 300; f++)
@@ -69,7 +67,7 @@ public class Issue6Tests : GameTest
             }
         }
         Assert.True(crab.walkPointSet && Physics.Raycast(crab.walkPoint, Vector3.down, 3, LayerMask.GetMask("Ground")));
-        Assert.True(Vector3.Distance(crabStart, Pos("Crab")) > 1);
+        Assert.True(Vector3.Distance(crabStart, At("Crab")) > 1);
         Assert.True(waited && points.Count >= 2);
         Assert.True(seen[0].StartsWith("1230") && seen[1].StartsWith("1230") && seen[2].StartsWith("123"), string.Join(" ", seen));
         Assert.Equal(240, Stats.HP);
@@ -82,11 +80,11 @@ public class Issue6Tests : GameTest
     {
         var crab = Meet<EnemyAI>("Crab", 10);
         Do("run 0.5");
-        Assert.True(Pos("Crab").z < Quiet.z - 1);
+        Assert.True(At("Crab").z < Quiet.z - 1);
         Do("run 1");
         Assert.True(Stats.HP == 228 && Count("Sound: CrabProjectileImpact") == 1);
-        Assert.Equal(Pos("Crab"), crab.agent.destination);
-        Assert.True(Vector3.Dot(crab.transform.forward, (Pos("Player") - Pos("Crab")).normalized) > 0.99f);
+        Assert.Equal(At("Crab"), crab.agent.destination);
+        Assert.True(Vector3.Dot(crab.transform.forward, (At("Player") - At("Crab")).normalized) > 0.99f);
         Do("run 2");
         Assert.Equal(216, Stats.HP);
         NoScriptErrors();
@@ -141,7 +139,7 @@ public class Issue6Tests : GameTest
     {
         var skeleton = Meet<SkeletonAI>("Skeleton", 4);
         Do("set Player PlayerStats._hp 10", "run 0.3");
-        Assert.True(Playing("Skeleton", "run") && skeleton.agent.destination == Pos("Player"));
+        Assert.True(Playing("Skeleton", "run") && skeleton.agent.destination == At("Player"));
         Do("run 0.4");
         Assert.True(Playing("Skeleton", "attack") && Stats.HP == 10);
         CloseIn("Skeleton", 1);
@@ -183,7 +181,7 @@ public class Issue6Tests : GameTest
         Do("set Player PlayerController.isInvisible true");
         Meet<SkeletonAI>("Skeleton", 3);
         Do("run 1");
-        Assert.True(skeleton.playerInSightRange && Vector3.Distance(Pos("Skeleton"), Pos("Player")) > 2.5f);
+        Assert.True(skeleton.playerInSightRange && Vector3.Distance(At("Skeleton"), At("Player")) > 2.5f);
         Assert.False(Printed("Sound: SkeletonSwing"));
         NoScriptErrors();
     }
@@ -193,7 +191,7 @@ public class Issue6Tests : GameTest
     {
         var mage = Meet<MageSkeletonAI>("MageSkeleton", 7);
         Do("run 0.1");
-        Assert.Equal(Pos("Player"), mage.agent.destination);
+        Assert.Equal(At("Player"), mage.agent.destination);
         Do("run 0.5");
         Assert.True(Playing("MageSkeleton", "attack"));
         var ball = Go("BlueBall(Clone)").transform;
@@ -255,7 +253,7 @@ public class Issue6Tests : GameTest
     public void EnemySpawnerPutsOutASkeletonEveryFiveSecondsStrongerByTheKills()
     {
         var first = Get<SkeletonAI>("SkeletonPrefab(Clone)");
-        Assert.True(first.health == 100 && Vector3.Distance(Pos("EnemySpawner"), first.transform.position) < 1);
+        Assert.True(first.health == 100 && Vector3.Distance(At("EnemySpawner"), first.transform.position) < 1);
         first.TakeDamage(200);
         Do("run 4.6");
         Assert.Null(Go("SkeletonPrefab(Clone)"));
@@ -282,7 +280,7 @@ public class Issue6Tests : GameTest
         Assert.True(Count("Sound: SecretDoor") == 2 && Get<ParticleSystem>("SpawnerRoom/Dust1").isPlaying);
         float y = gate.transform.position.y;
         Do("run 1");
-        Assert.InRange(gate.transform.position.y, Pos("SpawnerRoom/GateStop1").y, y - 0.5f);
+        Assert.InRange(gate.transform.position.y, At("SpawnerRoom/GateStop1").y, y - 0.5f);
         Do("run 5");
         Assert.Null(Go("SpawnerRoom"));
         NoScriptErrors();
@@ -325,9 +323,9 @@ public class Issue6Tests : GameTest
         var animator = rhino.GetComponent<Animator>();
         rhino.ApplyStunCoroutine(null, 0.5f, "isStunned");
         Do("run 0.1");
-        var at = Pos("Rhino");
+        var at = At("Rhino");
         Do("run 0.2");
-        Assert.True(rhino.isStunned && rhino.agent.speed == 0 && animator.GetBool("isStunned") && Pos("Rhino") == at);
+        Assert.True(rhino.isStunned && rhino.agent.speed == 0 && animator.GetBool("isStunned") && At("Rhino") == at);
         Do("run 0.3");
         Assert.True(!rhino.isStunned && rhino.agent.speed == 3.5f && !animator.GetBool("isStunned"));
 

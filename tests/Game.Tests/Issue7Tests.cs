@@ -8,10 +8,6 @@ public class Issue7Tests : GameTest
 {
     public Issue7Tests() : base("GameScene") => Do("run 1", "set SkillTreeCanvas Skilltree.skillPoints 20");
 
-    /// <summary>Unlocks skill id in the tree, equips it into slot 1, closes the tree, points at (x, z) and casts.</summary>
-    static void Cast(int id, float x, float z) =>
-        Do("key Tab", "press Skill" + id, "key Alpha1", "key Tab", $"mouse {x} {z}", "key Alpha1");
-
     /// <summary>Puts an enemy at (x, z), standing still, with plenty of health.</summary>
     static EnemyAI Still(string name, float x, float z, float health = 1000)
     {

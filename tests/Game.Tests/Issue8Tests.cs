@@ -8,19 +8,8 @@ public class Issue8Tests : GameTest
 {
     public Issue8Tests() : base("GameScene") => Do("run 1");
 
-    /// <summary>Unlocks a skill in the tree, equips it (the moves into the Q slot), closes the tree, aims and casts.</summary>
-    static void Cast(int skill, float x, float z)
-    {
-        string key = skill is 4 or 5 or 6 or 13 ? "Q" : "Alpha1";
-        Do("set SkillTreeCanvas Skilltree.skillPoints 20", "key Tab", "press Skill" + skill, "key " + key, "key Tab",
-            FormattableString.Invariant($"mouse {x} {z}"), "key " + key);
-    }
-
-    static void Place(string name, float x, float z) => Do(FormattableString.Invariant($"set {name} Transform.position {x},0,{z}"));
     static EnemyAI Enemy(string name) => Get<EnemyAI>(name);
     static NavMeshAgent Agent(string name) => Get<NavMeshAgent>(name);
-    static Vector3 At(string name) => Go(name).transform.position;
-    static bool Active(string name) => Go(name).activeSelf;
     static SkillActivation Activation => Get<SkillActivation>("SkillActivation");
     static Transform CameraTarget => Camera.main.GetComponent<CameraController>().target;
 

@@ -319,7 +319,7 @@ namespace UnityEngine.AI
     {
         public float speed = 3.5f, stoppingDistance;
         public bool isStopped;
-        public bool hasPath { get; private set; }
+        bool hasPath;
         public Vector3 destination { get; set; }
 
         public bool SetDestination(Vector3 target)

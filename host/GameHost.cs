@@ -86,7 +86,7 @@ public static class GameHost
     {
         for (var t = go.transform; t != null; t = t.parent)
         {
-            var handlers = t.gameObject.GetComponentsInChildren<MonoBehaviour>().Where(m => m.gameObject == t.gameObject && m.isActiveAndEnabled).OfType<T>().ToList();
+            var handlers = t.gameObject.GetComponents<MonoBehaviour>().Where(m => m.isActiveAndEnabled).OfType<T>().ToList();
             foreach (var h in handlers) call(h);
             if (handlers.Count > 0 && !all) return;
         }
@@ -150,7 +150,7 @@ public static class GameHost
         var t = go.transform;
         Engine.Print(go.name + ": " + (go.activeInHierarchy ? "active" : go.activeSelf ? "inactive (parent)" : "inactive") +
             ", tag " + go.tag + ", layer " + LayerMask.LayerToName(go.layer) + ", position " + t.position + ", children " + t.childCount);
-        foreach (var c in go.GetComponentsInChildren<Component>(true).Where(c => c.gameObject == go && !(c is Transform)))
+        foreach (var c in go.GetComponents<Component>().Where(c => !(c is Transform)))
         {
             var fields = Engine.AllFields(c.GetType()).Where(Shown).Select(f => f.Name + " = " + Describe(f.GetValue(c)));
             var own = c.GetType().Namespace?.StartsWith("UnityEngine") == true || c.GetType().Namespace == "TMPro" ? c.ToString() : null;
@@ -164,7 +164,7 @@ public static class GameHost
         var parts = target.Split('.');
         if (parts.Length != 2) throw new ArgumentException("expected COMPONENT.FIELD");
         object comp = parts[0] == "Transform" ? go.transform :
-            go.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c.gameObject == go && c.GetType().Name == parts[0])
+            go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == parts[0])
             ?? throw new ArgumentException(go.name + " has no " + parts[0]);
         var field = Kit.Field(comp.GetType(), parts[1]);
         var prop = field == null ? comp.GetType().GetProperty(parts[1]) : null;

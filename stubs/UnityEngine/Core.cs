@@ -94,6 +94,7 @@ namespace UnityEngine
             foreach (var c in components) if (!c.destroyed && c is T t) return t;
             return default;
         }
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {

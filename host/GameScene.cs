@@ -65,7 +65,7 @@ public static partial class GameScene
         Box(Obj("Backdrop", null, new Vector3(-245, -30, 165)), new Vector3(400, 2, 400));
         // A rock on the start tile that stops kicks and rolls and that no one teleports into.
         Box(Obj("Rock", null, new Vector3(-262, 1.5f, 130), "WhatIsObstacle", "WhatIsObstacle"), new Vector3(2, 3, 2));
-        var pit = Obj("FallDown", null, new Vector3(-218, -4, 145), null, "Ignore Raycast");
+        var pit = Obj("FallDown", null, new Vector3(-218, -6, 145), null, "Ignore Raycast");
         Box(pit, new Vector3(4, 10, 50), default, true);
         Add<FallDownDebug>(pit, ("ground", LayerMask.GetMask("Ground")));
     }

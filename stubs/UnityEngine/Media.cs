@@ -334,7 +334,12 @@ namespace UnityEngine.AI
 
         internal override void FrameUpdate(float deltaTime)
         {
-            if (!enabled || isStopped || !hasPath) return;
+            if (!enabled) return;
+            // It keeps its object on the ground under it, as on its navmesh: a push moves it sideways only.
+            Vector3 p = transform.position;
+            if (Physics.Raycast(new Ray(p + Vector3.up * 2, Vector3.down), out var hit, 100, LayerMask.GetMask("Ground")) && hit.point.y != p.y)
+                transform.position = new Vector3(p.x, hit.point.y, p.z);
+            if (isStopped || !hasPath) return;
             Vector3 d = Flat;
             // Like Unity's agent it brakes only once inside the stopping distance, so it comes to rest within it.
             if (d.magnitude <= stoppingDistance) return;

@@ -13,6 +13,7 @@ namespace UnityEngine
     {
         bool kinematic;
         public Vector3 velocity;
+        internal Vector3 gathered; // the forces added since the last physics step, as a change of velocity
         public float mass = 1f;
         public bool isKinematic
         {
@@ -25,10 +26,10 @@ namespace UnityEngine
             if (kinematic) return;
             switch (mode)
             {
-                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
+                case ForceMode.Force: gathered += force / mass * Time.fixedDeltaTime; break;
+                case ForceMode.Acceleration: gathered += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: gathered += force / mass; break;
+                default: gathered += force; break;
             }
         }
 
@@ -47,8 +48,11 @@ namespace UnityEngine
 
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
         {
-            Vector3 d = worldCenterOfMass - explosionPosition;
-            float dist = d.magnitude;
+            // It acts at the point of the colliders closest to the explosion; from the centre of mass if that is inside.
+            Vector3 at = Physics.SolidsOf(this).Select(c => c.ClosestPoint(explosionPosition))
+                .OrderBy(p => Vector3.Distance(p, explosionPosition)).DefaultIfEmpty(worldCenterOfMass).First();
+            float dist = Vector3.Distance(at, explosionPosition);
+            Vector3 d = (dist < 1e-5f ? worldCenterOfMass : at) - explosionPosition;
             if (explosionRadius > 0 && dist > explosionRadius) return;
             float falloff = explosionRadius > 0 ? 1f - dist / explosionRadius : 1f;
             Vector3 dir = (d.normalized + Vector3.up * upwardsModifier).normalized;
@@ -94,7 +98,7 @@ namespace UnityEngine
                 Vector3 e = Vector3.Scale(LocalExtents, Abs(transform.lossyScale));
                 Quaternion r = transform.rotation;
                 Vector3 ax = Abs(r * new Vector3(e.x, 0, 0)), ay = Abs(r * new Vector3(0, e.y, 0)), az = Abs(r * new Vector3(0, 0, e.z));
-                return new Bounds(WorldCenter, (ax + ay + az) * 2);
+                return new Bounds(WorldCenter, (ax + ay + az + Vector3.one * WorldRadius) * 2);
             }
         }
         static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
@@ -133,9 +137,13 @@ namespace UnityEngine
         {
             get
             {
-                float h = Math.Max(height / 2, radius);
-                return direction == 0 ? new Vector3(h, radius, radius) : direction == 2 ? new Vector3(radius, radius, h) : new Vector3(radius, h, radius);
+                float h = Math.Max(height / 2 - radius, 0); // the axis; the radius goes round it in the bounds
+                return direction == 0 ? new Vector3(h, 0, 0) : direction == 2 ? new Vector3(0, 0, h) : new Vector3(0, h, 0);
             }
+        }
+        internal override float WorldRadius
+        {
+            get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
         }
     }
 
@@ -237,7 +245,11 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             foreach (var rb in Engine.Live<Rigidbody>().ToList())
+            {
+                if (!rb.isKinematic) rb.velocity += rb.gathered;
+                rb.gathered = Vector3.zero;
                 if (!rb.isKinematic && rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * dt;
+            }
 
             var cols = Engine.Live<Collider>().Where(c => c.enabled).ToList();
             var shapes = cols.Select(c => (body: c.attachedRigidbody, sphere: c.IsSphere, center: c.IsSphere ? c.WorldCenter : c.bounds.center,

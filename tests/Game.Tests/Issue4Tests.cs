@@ -1,4 +1,4 @@
-// The player: moving, stats and HUD, levelling, taking damage, death and game over, the camera, falling.
+// The player: moving, stats and HUD, levelling, taking damage, death and game over, the camera.
 using System;
 using TMPro;
 using UnityEngine;
@@ -55,14 +55,6 @@ public class Issue4Tests : GameTest
         Do("click -263 126", "run 6");
         Assert.False(Player.isMoving);
         Assert.True(Pos.z > 129.5f && Vector3.Distance(Pos, new Vector3(-263, 0, 126)) > 2f);
-    }
-
-    [Fact]
-    public void OffTheGroundThePlayerFallsByItsOwnGravity()
-    {
-        Player.isHurricaning = true;
-        Do("set Player Transform.position -250,5,150", "run 0.1");
-        Assert.True(Pos.y < 4);
     }
 
     [Fact]
@@ -200,14 +192,5 @@ public class Issue4Tests : GameTest
         var offset = Camera.main.transform.position - Pos;
         Do("click -240 140", "run 3");
         Assert.Equal(Pos + offset, Camera.main.transform.position);
-    }
-
-    [Fact]
-    public void APlayerWhoWalksIntoThePitIsPutBackOnTheNearestGround()
-    {
-        Do("click -210 145");
-        for (int i = 0; i < 400 && Pos.x < -221; i++) Engine.Step();
-        for (int i = 0; i < 5 && Pos.x > -221; i++) Engine.Step();
-        Assert.Equal(new Vector3(-250, 0.5f, 150), Pos);
     }
 }

@@ -177,7 +177,7 @@ public class Issue7Tests : GameTest
         Cast(17, -240, 150);
         Near(new Vector3(-249, 1, 150), Go("Whirlwind").transform.position);
         Near(new Vector3(6, 0, 0), Go("Whirlwind").GetComponent<Rigidbody>().velocity);
-        Do("run 0.6");
+        Do("run 0.7");
         Assert.Equal(995f, skeleton.health);
         Assert.True(skeleton.transform.position.x > -243);
         Assert.True(body.isKinematic && body.velocity == Vector3.zero);

@@ -33,6 +33,8 @@ public static class GameHost
         var args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         try
         {
+            // Unity's pointer reaches only UI that is shown.
+            if (args[0] is "press" or "value" or "hover" or "drag" && !Path(args[1]).activeInHierarchy) { Engine.Print(args[1] + " is not shown"); return; }
             switch (args[0])
             {
                 case "load": Engine.LoadSceneNow(args[1]); break;
@@ -70,14 +72,14 @@ public static class GameHost
     static void Press(GameObject go)
     {
         var button = go.GetComponent<Button>() ?? throw new ArgumentException(go.name + " is not a button");
-        button.onClick.Invoke();
+        Script("Button.onClick", button.onClick.Invoke);
     }
 
     static void Value(GameObject go, float value)
     {
-        if (go.GetComponent<Slider>() is Slider s) s.value = value;
-        else if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown d) d.value = (int)value;
-        else if (go.GetComponent<Toggle>() is Toggle t) t.isOn = value != 0;
+        if (go.GetComponent<Slider>() is Slider s) Script("Slider.onValueChanged", () => s.value = value);
+        else if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown d) Script("TMP_Dropdown.onValueChanged", () => d.value = (int)value);
+        else if (go.GetComponent<Toggle>() is Toggle t) Script("Toggle.onValueChanged", () => t.isOn = value != 0);
         else throw new ArgumentException(go.name + " has no value");
     }
 
@@ -87,7 +89,7 @@ public static class GameHost
         for (var t = go.transform; t != null; t = t.parent)
         {
             var handlers = t.gameObject.GetComponents<MonoBehaviour>().Where(m => m.isActiveAndEnabled).OfType<T>().ToList();
-            foreach (var h in handlers) call(h);
+            foreach (var h in handlers) Script(h.GetType().Name + "." + typeof(T).GetMethods()[0].Name, () => call(h));
             if (handlers.Count > 0 && !all) return;
         }
     }
@@ -119,6 +121,17 @@ public static class GameHost
         Each<IDropHandler>(go, false, h => h.OnDrop(data));
         Each<IEndDragHandler>(dragged, false, h => h.OnEndDrag(data));
         dragged = null;
+    }
+
+    // A script's exception in a handler is printed as the engine prints one in a message, and the run goes on.
+    static void Script(string who, Action call)
+    {
+        try { call(); }
+        catch (Exception e)
+        {
+            Engine.Errors.Add(who + ": " + e);
+            Engine.Print("Exception in " + who + ": " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
+        }
     }
 
     // ---------------- the inspector ----------------

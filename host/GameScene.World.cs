@@ -203,7 +203,7 @@ public static partial class GameScene
 
     static partial void Shop()
     {
-        var canvas = Ui("ShopCanvas", null, "ShopCanvas");
+        var canvas = Ui("ShopCanvas", top, "ShopCanvas");
         Cursors.Add(canvas);
         var window = Ui("ShopWindow", canvas.transform, null, false);
         var prompt = Ui("OpenPrompt", canvas.transform, null, false);

@@ -16,6 +16,7 @@ public static partial class GameScene
 
     static AudioMixer mixer;
     static GameObject player, hud, skillTreeRoot, credits;
+    static Transform top;
     static Inventory inventory;
     static Skilltree skilltree;
     static Hotbar hotbar;
@@ -33,6 +34,8 @@ public static partial class GameScene
         var camera = Obj("Main Camera", null, Start + new Vector3(0, 20, 0), "MainCamera");
         camera.AddComponent<Camera>();
         Add<CameraController>(camera, ("target", player.transform));
+        // The top canvas: the HUD, skill tree, skillbar, inventory and shop are canvases in it, so what the pointer enters has a grandparent.
+        top = Ui("Canvas", null).transform;
         Hud();
         Options.Add(mixer, true);
         Fader.Add();
@@ -104,7 +107,7 @@ public static partial class GameScene
 
     static void Hud()
     {
-        hud = Ui("PlayerHud", null, "PlayerHud");
+        hud = Ui("PlayerHud", top, "PlayerHud");
         Cursors.Add(hud);
         var stats = Ui("Stats", hud.transform, "HUD");
         foreach (var tag in new[] { "HpSlider", "LipSlider", "ExpSlider" }) Image(Ui(tag, stats.transform, tag));
@@ -135,7 +138,7 @@ public static partial class GameScene
 
     static void SkillTreeAndHotbar()
     {
-        skillTreeRoot = Ui("SkillTreeCanvas", null, "SkillTree");
+        skillTreeRoot = Ui("SkillTreeCanvas", top, "SkillTree");
         Cursors.Add(skillTreeRoot);
         var window = Ui("SkillTreeWindow", skillTreeRoot.transform, null, false);
         var panel = Ui("SkillPanel", window.transform, "SkillTreeCursor");
@@ -154,7 +157,7 @@ public static partial class GameScene
             selects[i] = Ui("SelectFrame", button.transform, null, false);
         }
 
-        var skillbar = Ui("Skillbar", null, "Skillbar");
+        var skillbar = Ui("Skillbar", top, "Skillbar");
         Cursors.Add(skillbar);
         var slots = Ui("Slots", skillbar.transform, "Hotbar");
         var slotIcons = new GameObject[9];
@@ -187,7 +190,7 @@ public static partial class GameScene
     static void InventoryUi()
     {
         inventory = Obj("Inventory", null, null, "Inventory").AddComponent<Inventory>();
-        var canvas = Ui("InventoryCanvas", null);
+        var canvas = Ui("InventoryCanvas", top);
         Cursors.Add(canvas);
         var panels = new GameObject[3];
         var examples = new GameObject[3];

@@ -91,6 +91,7 @@ public class Issue10Tests : GameTest
             (50, 0, 1), (100, 0, 1), (200, 0, 1), (0, 5, 1), (0, 10, 1), (0, 20, 1), (0, 0, 1.5f), (0, 0, 2), (0, 0, 3),
         };
         EnterShop(1000);
+        Do("key I");
         var before = (Stats.MaxHP, Stats.Defense, Stats.SkillDamageMultiplier);
         for (int i = 0; i < 9; i++)
         {

@@ -38,10 +38,12 @@ public class Issue3Tests : GameTest
     [Fact]
     public void EachExitQuitsAndSavesTheVolumes()
     {
-        foreach (var (scene, button) in new[] { ("MenuScene", "MenuCanvas/Exit"), ("GameScene", "ExitGame"), ("GameScene", "GameOver/Exit") })
+        foreach (var (scene, open, button) in new[] { ("MenuScene", "press Options", "MenuCanvas/Exit"), ("GameScene", "key Escape", "ExitGame"), ("GameScene", "key Escape", "GameOver/Exit") })
         {
             GameHost.Start();
-            Do("load " + scene, "run 0.2", "value MusicSlider -25", "press " + button);
+            Do("load " + scene, "run 0.2", open, "value MusicSlider -25");
+            if (button == "GameOver/Exit") { Do("key Escape"); Stats.TakeDamage(Stats.HP); Do("run 0.1"); }
+            Do("press " + button);
             Assert.True(Engine.QuitRequested, button);
             PlayerPrefs.Reload();
             Assert.Equal(-25f, PlayerPrefs.GetFloat("MusicVolume", 0));
@@ -51,7 +53,7 @@ public class Issue3Tests : GameTest
     [Fact]
     public void SlidersSetTheMixerWithinTheirEndsAndTheNextRunStartsWithTheSavedValues()
     {
-        Do("value MusicSlider -30", "value SfxSlider -200");
+        Do("press Options", "value MusicSlider -30", "value SfxSlider -200");
         Assert.Equal(-30f, Mixer("MusicVolume"));
         Assert.Equal(-80f, Mixer("SfxVolume"));
         Do("quit");
@@ -176,18 +178,22 @@ public class Issue3Tests : GameTest
     [Fact]
     public void HoveringEachKindOfUiSetsItsCursorAndLeavingSetsTheDefault()
     {
-        Do("load GameScene", "run 0.2");
-        foreach (var (path, cursor) in new[]
+        static void Hover(params (string path, string cursor)[] uis)
         {
-            ("ResolutionDropDown", "CursorButton"), ("Resume", "CursorButton"), ("Skill0", "CursorSkillTree"), ("PlayerInv", "CursorInventory"),
-            ("BuyHelmet", "CursorShop"), ("MusicSlider", "CursorPause"), ("Slots/Slot1", "CursorButton"), ("HpText", "CursorHud"),
-        })
-        {
-            Do("hover " + path);
-            Assert.True(Cursor.current.name == cursor, path + " gave " + Cursor.current.name);
+            foreach (var (path, cursor) in uis)
+            {
+                Do("hover " + path);
+                Assert.True(Cursor.current.name == cursor, path + " gave " + Cursor.current.name);
+                Do("leave " + path);
+            }
         }
-        Do("leave HpText");
+        Do("load GameScene", "run 0.2", "key Escape");
+        Hover(("ResolutionDropDown", "CursorButton"), ("Resume", "CursorButton"), ("MusicSlider", "CursorPause"));
+        Do("key Escape", "click -235 130", "run 6", "key F", "key I", "key Tab");
+        Hover(("Skill0", "CursorSkillTree"), ("PlayerInv", "CursorInventory"), ("CloseInventory", "CursorButton"), ("BuyHelmet", "CursorShop"),
+            ("Slots", "CursorDefault"), ("Slots/Slot1", "CursorButton"), ("HpText", "CursorHud"));
         Assert.Equal("CursorDefault", Cursor.current.name);
+        NoScriptErrors();
     }
 
     [Fact]

@@ -102,12 +102,14 @@ public class Issue4Tests : GameTest
     public void ReachingMaxExpRaisesTheLevelAndCarriesTheRestOver()
     {
         FullHp();
+        // The tutorial's skip gives 40 EXP and the skeleton's kill 10: level 1's max, 50, exactly.
+        Do("key Space", "set Skeleton SkeletonAI.health 50");
+        Cast(7, At("Skeleton").x, At("Skeleton").z);
         var tree = Get<Skilltree>("SkillTreeCanvas");
         int points = tree.skillPoints;
-        Stats.Experience = 60;
         Do("run 0.1");
         Assert.Equal(2, Stats.Level);
-        Assert.Equal(10f, Stats.Experience);
+        Assert.Equal("0/40", Get<TextMeshProUGUI>("ExpText").text);
         Assert.Equal(40f, Field<float>(Stats, "_maxExp"));
         Assert.Equal(245, Stats.MaxHP);
         Assert.Equal(245, Stats.HP);

@@ -199,7 +199,7 @@ public class PlayerStats : MonoBehaviour
             _level++;
 
             
-            _exp = (_maxExp - restExp) * -1;
+            _exp = restExp - _maxExp;
             _maxExp = 100 * _level * _level * 0.5f / 5f;
 
             MaxHP = 100 * _level * _level / 2 / 40;

@@ -21,17 +21,14 @@ public static partial class GameScene
         GameObject Skill(int id, Transform parent = null, Vector3? at = null) =>
             skills[id] = Obj(SkillNames[id], parent ?? root.transform, at ?? Vector3.zero);
 
-        // 0 Crystal Rain: the effect over the target holds the growing damage sphere and the older damage sphere.
+        // 0 Crystal Rain: the effect over the target holds the growing damage sphere, which hurts any enemy.
         var rain = Skill(0);
         var effect = Obj("CrystalRainEffect", rain.transform, new Vector3(0, 5, 0), "Crystall Rain");
         Box(effect, new Vector3(8, 10, 8), new Vector3(0, -4.5f, 0), true);
         Particles(effect, 10, 0.1f, true);
         var sphere = Obj("DamageSphere", effect.transform, new Vector3(0, -4, 0));
         Sphere(sphere, 0.5f, true, default, false);
-        var crystalRain = Add<CrystalRain>(sphere, ("damage", 1));
-        var older = Obj("CrystallDamageSphere", effect.transform, new Vector3(0, -4, 0));
-        Sphere(older, 3f, true);
-        Add<CrystallDamageShereScript>(older, ("crystalRain", crystalRain));
+        Add<CrystalRain>(sphere, ("damage", 1));
 
         // 1 Homing missile (tag Skill, which crabs feel).
         var missile = Skill(1, null, Start + new Vector3(0, 1, 0));

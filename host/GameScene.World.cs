@@ -31,10 +31,13 @@ public static partial class GameScene
 
     static ParticleSystem Electro(GameObject enemy) => Particles(Child(enemy, "Electro", new Vector3(0, 1, 0)), 1, 0.1f, true, false);
 
-    // A weapon held in front (tag Dagger for the player's check). No animation swings it, so it reaches
-    // less far than the attack range: it hits when the player closes in on the attacking enemy.
-    static void Blade(GameObject enemy, string name) =>
-        Box(Child(enemy, name, new Vector3(0.3f, 1, 0.7f), "Dagger"), new Vector3(0.2f, 0.2f, 0.8f), default, true);
+    // A weapon held raised, over every head (tag Dagger for the player's check); the attack clip brings it down
+    // in front as far as the attack range, so each swing hits the player in reach anew.
+    static void Blade(GameObject enemy, string name)
+    {
+        Box(Child(enemy, name, new Vector3(0.3f, 2.6f, 0), "Dagger"), new Vector3(0.2f, 0.2f, 1.2f), default, true);
+        enemy.GetComponent<Animation>().AddSwing("attack", name, new Vector3(0.3f, 1, 1.5f));
+    }
 
     static (string, object)[] Senses(GameObject enemy, float sight, float attack) => new (string, object)[]
     {
@@ -105,7 +108,9 @@ public static partial class GameScene
     {
         var rhino = Enemy(name, at);
         rhino.AddComponent<Animator>();
-        Box(Child(rhino, "Claws", new Vector3(0, 1, 0.9f), "Claws"), new Vector3(0.8f, 0.4f, 0.6f), default, true);
+        // The claws, raised, strike out while CanAttack's state plays.
+        Box(Child(rhino, "Claws", new Vector3(0, 2.6f, 0), "Claws"), new Vector3(0.8f, 0.4f, 1.2f), default, true);
+        rhino.GetComponent<Animator>().AddSwing("CanAttack", "Claws", new Vector3(0, 1, 1.5f));
         Child(rhino, "Model", Vector3.zero);
         var bar = HealthBar(rhino);
         Electro(rhino);
@@ -126,9 +131,12 @@ public static partial class GameScene
         var bar = HealthBar(gladiator);
         Electro(gladiator);
         var bone = Child(gladiator, "Bip01", Vector3.zero);
-        foreach (var part in "Bip01 Pelvis/Bip01 Spine/Chest/Bip01 Neck/Bip01 L Clavicle/L_Shoulder/L_Forearm/L_Hand/bronzeshield".Split('/'))
+        const string shield = "Bip01 Pelvis/Bip01 Spine/Chest/Bip01 Neck/Bip01 L Clavicle/L_Shoulder/L_Forearm/L_Hand/bronzeshield";
+        foreach (var part in shield.Split('/'))
             bone = Child(bone, part, Vector3.zero);
-        Box(Child(bone, "Collider", new Vector3(0, 1, 1.4f), "GladiatorShield"), new Vector3(1.2f, 1, 2), default, true);
+        // The shield, raised, bashes forward while its clip (gethit) plays.
+        Box(Child(bone, "Collider", new Vector3(0, 3.1f, 0), "GladiatorShield"), new Vector3(1.2f, 1, 2), default, true);
+        gladiator.GetComponent<Animation>().AddSwing("gethit", "Bip01/" + shield + "/Collider", new Vector3(0, 1, 1.4f));
         var ai = Add<GladiatorSkeletonAI>(gladiator, Senses(gladiator, 8, 2f));
         foreach (var (f, v) in new (string, object)[] { ("hpSlider", bar), ("shieldAttack", 20), ("startRange", 3), ("endRange", 5), ("attackSpeed", 0.5f), ("health", 120f) })
             Set(ai, f, v);

@@ -23,7 +23,8 @@ public static class MenuScene
         var sword = Obj("Sword", hero.transform, new Vector3(0.5f, 1, 0));
         var spinPoint = Obj("SpinPoint", hero.transform, new Vector3(0, 1, 0));
         var spin = Obj("HurricaneKick", hero.transform, new Vector3(0, 1, 0));
-        Sphere(spin, 2.5f, true);
+        // The kick reaches 1 m: less far than a skeleton stabs, so one that stops to attack is out of it.
+        Sphere(spin, 1f, true);
         Body(spin);
         var impact = Particles(Obj("Impact", spin.transform), 0.5f, 0.5f, false, false);
         var spell = Obj("HurricaneEffect", null, new Vector3(0, 1, 0));
@@ -33,7 +34,8 @@ public static class MenuScene
         var hud = Obj("PlayerHud", null, null, "PlayerHud");
         for (int i = 0; i < 6; i++) Obj("Screen" + i, hud.transform, null, null, null, false);
 
-        for (int i = 0; i < 3; i++) Skeleton(new Vector3(-8 + 8 * i, 0, 8));
+        // One far off patrols, one within sight chases, one close by is in the kick's reach.
+        foreach (var at in new[] { new Vector3(-8, 0, 8), new Vector3(4, 0, 4), new Vector3(0, 0, -1.2f) }) Skeleton(at);
 
         var fader = Fader.Add();
         var canvas = Ui("MenuCanvas", null);
@@ -51,8 +53,9 @@ public static class MenuScene
         Body(s);
         s.AddComponent<NavMeshAgent>().speed = 2f;
         Legacy(s, ("idle", 1), ("run", 0.8f), ("attack", 1), ("waitingforbattle", 2), ("gethit", 0.5f), ("die", 1.5f));
-        var dagger = Obj("Dagger", s.transform, new Vector3(0.4f, 1, 0.6f), "Dagger");
+        var dagger = Obj("Dagger", s.transform, new Vector3(0.4f, 2.6f, 0), "Dagger");
         Box(dagger, new Vector3(0.2f, 0.2f, 1f), default, true);
+        s.GetComponent<Animation>().AddSwing("attack", "Dagger", new Vector3(0.4f, 1, 1.4f));
         Add<SkeletonMainScene>(s, ("whatIsGround", LayerMask.GetMask("Ground")), ("whatIsPlayer", LayerMask.GetMask("Player")),
             ("walkPointRange", 6f), ("sightRange", 6f), ("attackRange", 1.5f), ("timeBetweenAttacks", 2f));
     }

@@ -63,12 +63,28 @@ namespace UnityEngine
         public bool legacy;
     }
 
-    /// <summary>Keeps its parameters and the state last played.</summary>
+    /// <summary>A weapon that a clip swings, as the clip's curve moves the bone holding it (bound by its path, as in Unity):
+    /// in its strike place while the clip plays, else where it was built.</summary>
+    class Swing
+    {
+        readonly string path;
+        readonly Vector3 rest, strike;
+        public Swing(Transform root, string path, Vector3 strike) { this.path = path; this.strike = strike; rest = root.Find(path).localPosition; }
+        public void Hold(Transform root, bool striking) => root.Find(path).localPosition = striking ? strike : rest;
+    }
+
+    /// <summary>Keeps its parameters and the state last played; a bool's state may swing a weapon.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly Dictionary<string, Swing> swings = new Dictionary<string, Swing>();
         public string playedState { get; private set; } = "";
-        public void SetBool(string name, bool value) => parameters[name] = value;
+        public void AddSwing(string boolName, string weapon, Vector3 strike) => swings[boolName] = new Swing(transform, weapon, strike);
+        public void SetBool(string name, bool value)
+        {
+            parameters[name] = value;
+            if (swings.TryGetValue(name, out var s)) s.Hold(transform, value);
+        }
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
@@ -76,14 +92,16 @@ namespace UnityEngine
         public override string ToString() => "state " + playedState + "; " + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value));
     }
 
-    /// <summary>The legacy animation: named clips that play for their length, one after another.</summary>
+    /// <summary>The legacy animation: named clips that play for their length, one after another; a clip may swing a weapon.</summary>
     public class Animation : Behaviour
     {
         readonly Dictionary<string, float> clips = new Dictionary<string, float>();
+        readonly Dictionary<string, Swing> swings = new Dictionary<string, Swing>();
         string current, queued;
         float time;
 
         public void AddClip(AnimationClip clip, string newName) => clips[newName] = clip.length;
+        public void AddSwing(string clip, string weapon, Vector3 strike) => swings[clip] = new Swing(transform, weapon, strike);
         public bool isPlaying => current != null;
         public bool IsPlaying(string name) => current == name;
 
@@ -111,12 +129,13 @@ namespace UnityEngine
 
         internal override void FrameUpdate(float deltaTime)
         {
-            if (current == null || !enabled) return;
-            time += deltaTime;
-            if (time < clips[current]) return;
-            current = queued;
-            queued = null;
-            time = 0;
+            if (current != null && enabled && (time += deltaTime) >= clips[current])
+            {
+                current = queued;
+                queued = null;
+                time = 0;
+            }
+            foreach (var s in swings) s.Value.Hold(transform, s.Key == current);
         }
         public override string ToString() => "playing " + (current ?? "nothing");
     }

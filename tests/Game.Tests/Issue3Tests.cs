@@ -147,8 +147,7 @@ public class Issue3Tests : GameTest
         Assert.True(Get<Animator>("Hero").GetBool("isUsingKick"));
         var light = Go("Directional Light").transform.rotation;
         var skeleton = Go("Skeleton").GetComponent<SkeletonMainScene>();
-        Do("set Skeleton Transform.position 0,0,4", "run 0.1");
-        Assert.True(skeleton.playerInSightRange);
+        Do("set Skeleton Transform.position 0,0,1.2");
         bool knocked = false;
         for (int i = 0; i < 150 && !knocked; i++)
         {
@@ -165,12 +164,22 @@ public class Issue3Tests : GameTest
     [Fact]
     public void SkeletonsPatrolChaseAndAttackTheHero()
     {
-        var skeleton = Go("Skeleton");
-        var start = skeleton.transform.position;
-        Do("run 1");
-        Assert.NotEqual(start, skeleton.transform.position);
-        Do("set Skeleton Transform.position 0,0,5", "set HurricaneKick SphereCollider.enabled false", "run 2.5");
-        Assert.True(skeleton.GetComponent<Animation>().IsPlaying("attack") || skeleton.GetComponent<SkeletonMainScene>().alreadyAttacked);
+        var skeletons = Engine.SceneObjects.Where(o => o.name == "Skeleton").Select(o => o.GetComponent<SkeletonMainScene>()).ToList();
+        bool patrolled = false, chased = false, attacked = false, knocked = false;
+        for (int i = 0; i < 150; i++)
+        {
+            Engine.Step();
+            foreach (var s in skeletons)
+            {
+                bool running = s.thisAnimation.IsPlaying("run");
+                patrolled |= running && !s.playerInSightRange;
+                chased |= running && s.playerInSightRange;
+                attacked |= s.thisAnimation.IsPlaying("attack") && s.playerInAttackRange;
+                knocked |= !s.GetComponent<Rigidbody>().isKinematic;
+            }
+        }
+        Assert.True(patrolled && chased && attacked && knocked, $"{patrolled} {chased} {attacked} {knocked}");
+        NoScriptErrors();
     }
 
     [Fact]

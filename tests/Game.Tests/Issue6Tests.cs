@@ -135,16 +135,13 @@ public class Issue6Tests : GameTest
     }
 
     [Fact]
-    public void SkeletonChasesStabsThePlayerWhoClosesInAndDancesOnHisDeath()
+    public void SkeletonChasesStabsThePlayerAndDancesOnHisDeath()
     {
         var skeleton = Meet<SkeletonAI>("Skeleton", 4);
         Do("set Player PlayerStats._hp 10", "run 0.3");
         Assert.True(Playing("Skeleton", "run") && skeleton.agent.destination == At("Player"));
         Do("run 0.4");
-        Assert.True(Playing("Skeleton", "attack") && Stats.HP == 10);
-        CloseIn("Skeleton", 1);
-        Do("run 0.3");
-        Assert.True(Printed("Sound: GetsHitBySkeleton") && GameManager.instance.playerIsDead);
+        Assert.True(Printed("Sound: SkeletonSwing") && Printed("Sound: GetsHitBySkeleton") && GameManager.instance.playerIsDead);
         Do("run 0.1");
         Assert.True(Playing("Skeleton", "dance"));
         NoScriptErrors();
@@ -219,7 +216,8 @@ public class Issue6Tests : GameTest
         int on = 0;
         for (int f = 0; f < 200; f++, Do("run 0.02")) on += jump.activeSelf ? 1 : 0;
         Assert.InRange(on, 1, 10);
-        Assert.True(Stats.HP == 205 && Printed("Sound: GetsHitByRhinoJump"));
+        // One more claw swing (10) and the jump (25).
+        Assert.True(Stats.HP == 195 && Printed("Sound: GetsHitByRhinoJump"));
         rhino.TakeDamage(100);
         Do("run 0.1");
         Assert.Equal("Sit_Dead_1", rhino.GetComponent<Animator>().playedState);

@@ -34,9 +34,9 @@ public class Issue7Tests : GameTest
         Do("run 0.5");
         float before = skeleton.health, scale = sphere.transform.localScale.x;
         Do("run 1");
-        // Before 1.8 s only the older sphere (1 a step) and the feet script (2 each 24th of a second) hurt.
+        // Before 1.8 s only the feet script (2 each 24th of a second) hurts.
         float older = before - skeleton.health;
-        Assert.InRange(older, 94, 102);
+        Assert.InRange(older, 46, 50);
         Assert.False(sphere.GetComponent<Collider>().enabled);
         Do("run 0.6");
         Assert.True(sphere.GetComponent<Collider>().enabled);

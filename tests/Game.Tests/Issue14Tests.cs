@@ -37,7 +37,7 @@ public class Issue14Tests : GameTest
     [Fact]
     public void EnemiesPushedByTheMenuSpinOrTheElectricSweepStayOnTheGround()
     {
-        Do("load MenuScene", "run 0.1");
+        Do("load MenuScene");
         var skeletons = Engine.SceneObjects.Where(s => s.name == "Skeleton").ToList();
         bool pushed = false;
         for (int i = 0; i < 500; i++) { Engine.Step(); pushed |= skeletons.Any(s => !s.GetComponent<Rigidbody>().isKinematic); }

@@ -33,12 +33,24 @@ public abstract class GameTest
     protected static void Place(string path, Vector3 at) => Do(System.FormattableString.Invariant($"set {path} Transform.position {at.x},{at.y},{at.z}"));
     protected static void Place(string path, float x, float z) => Place(path, new Vector3(x, 0, z));
 
-    /// <summary>Unlocks a skill in the tree, equips it (a move into the Q slot, others into slot 1), closes the tree, aims and casts.</summary>
-    protected static void Cast(int skill, float x, float z)
+    /// <summary>Equips a skill (a move into the Q slot, others into slot 1 or the given key), aims and casts.</summary>
+    protected static void Cast(int skill, float x, float z, string key = null)
     {
-        string key = skill is 4 or 5 or 6 or 13 ? "Q" : "Alpha1";
-        Do("set SkillTreeCanvas Skilltree.skillPoints 20", "key Tab", "press Skill" + skill, "key " + key, "key Tab",
-            System.FormattableString.Invariant($"mouse {x} {z}"), "key " + key);
+        key ??= skill is 4 or 5 or 6 or 13 ? "Q" : "Alpha1";
+        Equip(skill, key);
+        Do(System.FormattableString.Invariant($"mouse {x} {z}"), "key " + key);
+    }
+
+    /// <summary>Unlocks a skill in the tree and puts it into the slot of the key, as a player does before a fight.</summary>
+    protected static void Equip(int skill, string key) =>
+        Do("set SkillTreeCanvas Skilltree.skillPoints 20", "key Tab", "press Skill" + skill, "key " + key, "key Tab");
+
+    /// <summary>An explosion at the point, with the skill damage raised so that it kills.</summary>
+    protected static void Blast(Vector3 at, string key = null)
+    {
+        Do("set Player PlayerStats._skillDmgMultiplier 30");
+        Cast(7, at.x, at.z, key);
+        Do("run 0.1");
     }
     protected static T Get<T>(string path) => Go(path).GetComponent<T>();
     protected static T Field<T>(object target, string field) => Kit.Get<T>(target, field);

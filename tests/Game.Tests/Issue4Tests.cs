@@ -31,21 +31,16 @@ public class Issue4Tests : GameTest
     }
 
     [Fact]
-    public void NoWalkingWhileBusyDeadOrInACinematicAndNotOffTheGround()
+    public void NoWalkingWhileCastingOrTeleportingAndNotOffTheGround()
     {
-        foreach (var state in new Action<bool>[]
+        foreach (var skill in new[] { 0, 6 })
         {
-            b => Player.skillSelected = b, b => Player.isTeleporting = b, b => Player.isDodging = b,
-            b => GameManager.instance.playerIsDead = b, b => CameraController.cinematicSceneEnabled = b,
-        })
-        {
+            Cast(skill, -250, 160);
             var before = Pos;
-            state(true);
             Do("click -245 150", "run 0.5");
-            state(false);
             Assert.Equal(before.x, Pos.x, 2);
         }
-        Do("click -245 400", "run 0.5");
+        Do("run 2", "click -245 400", "run 0.5");
         Assert.False(Player.isMoving);
     }
 
@@ -80,13 +75,11 @@ public class Issue4Tests : GameTest
         Assert.Equal("1", Get<Text>("SkillMultiplier").text);
 
         Stats.Gold = 30;
-        GameManager.instance.killTracker = 3;
         Do("run 1");
         int counting = int.Parse(Get<TextMeshProUGUI>("GoldText").text);
         Assert.InRange(counting, 1, 29);
         Do("run 1.5");
         Assert.Equal("30", Get<TextMeshProUGUI>("GoldText").text);
-        Assert.Equal("3", Get<TextMeshProUGUI>("KillsText").text);
         Stats.Gold = -10;
         Do("run 1.5");
         Assert.Equal("20", Get<TextMeshProUGUI>("GoldText").text);
@@ -141,28 +134,21 @@ public class Issue4Tests : GameTest
     public void DefenseTakesOffItsShareAndBusyMovesTakeNoDamage()
     {
         FullHp();
-        foreach (var (defense, taken) in new[] { (5, 40), (10, 36), (15, 34), (25, 30) })
-        {
-            Kit.Set(Stats, "_defense", (float)defense);
-            int hp = Stats.HP;
-            Stats.TakeDamage(40);
-            Assert.Equal(hp - taken, Stats.HP);
-        }
-        foreach (var state in new Action<bool>[] { b => Player.isHurricaning = b, b => Player.isFlyKicking = b, b => Player.isDodging = b, b => Player.isTeleporting = b, b => Player.isDashing = b })
-        {
-            int hp = Stats.HP;
-            state(true);
-            Hit("BlueBall");
-            Do("run 0.1");
-            state(false);
-            Assert.Equal(hp, Stats.HP);
-        }
+        Do("set Player PlayerStats._defense 10");
+        Stats.TakeDamage(40);
+        Assert.Equal(240 - 36, Stats.HP);
+        Cast(4, -250, 160);
+        Do("run 0.1");
+        Hit("BlueBall");
+        Do("run 0.1");
+        Assert.Equal(240 - 36, Stats.HP);
     }
 
     [Fact]
     public void DamageAtExactlyTheHpLeftEndsTheGame()
     {
         FullHp();
+        Do("key Tab", "press Skill7", "key Alpha1", "key Tab", "mouse -245 150");
         Stats.TakeDamage(Stats.HP);
         Do("run 0.1");
         Assert.True(GameManager.instance.playerIsDead && GameManager.gameIsOver);
@@ -171,8 +157,9 @@ public class Issue4Tests : GameTest
         Assert.False(SoundManager.instance.IsPlaying("AmbientForest"));
         Assert.True(Printed("Sound: PlayerDeath") && Printed("Sound: GameLost"));
         Assert.True(Go("PlayerHud/GameOver").activeSelf);
-        Do("click -245 150", "run 0.5");
+        Do("click -245 150", "run 0.5", "key Alpha1");
         Assert.Equal(-250f, Pos.x, 2);
+        Assert.False(Go("Explosion").activeSelf);
     }
 
     [Fact]

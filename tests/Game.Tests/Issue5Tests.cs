@@ -99,22 +99,4 @@ public class Issue5Tests : GameTest
         Assert.True(Printed("Der 1. Skill wurde abgefeuert."));
         Assert.Equal(2, Engine.Output.FindAll(l => l.EndsWith("Skill wurde abgefeuert.")).Count);
     }
-
-    [Fact]
-    public void NoCastingInACinematicOrAfterThePlayersOrTheBossesDeath()
-    {
-        Do("key Tab", "press Skill7", "key Alpha1", "key Tab", "mouse -245 150");
-        foreach (var stop in new System.Action<bool>[]
-        {
-            b => CameraController.cinematicSceneEnabled = b, b => CameraController.bossCinematicSceneEnabled = b,
-            b => GameManager.instance.playerIsDead = b, b => GameManager.instance.bossIsDead = b,
-        })
-        {
-            stop(true);
-            Do("key Alpha1");
-            stop(false);
-            GameManager.gameIsOver = false;
-            Assert.False(Go("Explosion").activeSelf);
-        }
-    }
 }

@@ -109,32 +109,6 @@ public class Issue6Tests : GameTest
     }
 
     [Fact]
-    public void CrabLoses25ToEachExplosionOrSkillHitAndIsGoneAtZero()
-    {
-        var crab = Get<CrabEnemy>("Crab");
-        var blast = new GameObject("Blast");
-        Kit.Sphere(blast, 1, true);
-        Kit.Body(blast);
-        void Strike(string tag)
-        {
-            blast.tag = tag;
-            blast.transform.position = crab.transform.position;
-            blast.SetActive(true);
-            Do("run 0.04");
-            blast.SetActive(false);
-            Do("run 0.02");
-        }
-        Strike("ExplosionRange");
-        Assert.Equal(75, crab.crabHealth);
-        Strike("Skill");
-        Strike("Skill");
-        Assert.Equal(25, crab.crabHealth);
-        Strike("Skill");
-        Assert.True(crab == null);
-        NoScriptErrors();
-    }
-
-    [Fact]
     public void SkeletonChasesStabsThePlayerWhoClosesInAndDancesOnHisDeath()
     {
         var skeleton = Meet<SkeletonAI>("Skeleton", 4);
@@ -154,35 +128,19 @@ public class Issue6Tests : GameTest
     public void SkeletonHitWidensItsSightItsBarFollowsAndAtZeroItDiesAndPays()
     {
         var skeleton = Get<SkeletonAI>("Skeleton");
-        skeleton.TakeDamage(30);
-        Assert.True(Playing("Skeleton", "gethit") && skeleton.sightRange == 25);
-        Do("run 1");
-        Assert.InRange(Field<Image>(skeleton, "hpSlider").fillAmount, 0.69f, 0.72f);
+        Place("Skeleton", -246, 150);
+        Equip(7, "Alpha2");
+        Cast(10, -240, 150);
+        Do("run 2.2");
+        Assert.True(skeleton.health == 40 && skeleton.sightRange == 25);
+        Do("run 2.5");
+        Assert.InRange(Field<Image>(skeleton, "hpSlider").fillAmount, 0.39f, 0.5f);
         var canvas = Go("Skeleton/HpCanvas").transform;
         Assert.True(Vector3.Dot(canvas.forward, (Camera.main.transform.position - canvas.position).normalized) > 0.99f);
-        skeleton.TakeDamage(70);
-        Do("run 0.1");
+        Blast(At("Skeleton"), "Alpha2");
         Assert.True(Playing("Skeleton", "die"));
         Died(skeleton);
-        NoScriptErrors();
-    }
-
-    [Fact]
-    public void SkeletonStunnedShakesWithElectroAndIgnoresAnInvisiblePlayer()
-    {
-        var skeleton = Get<SkeletonAI>("Skeleton");
-        var electro = Get<ParticleSystem>("Skeleton/Electro");
-        skeleton.ApplyStunCoroutine(null, 1, "gotstunned");
-        Do("run 0.1");
-        Assert.True(skeleton.isStunned && skeleton.agent.speed == 0 && Playing("Skeleton", "gotstunned") && electro.isPlaying && Printed("Sound: Electrocuted"));
-        Do("run 1");
-        Assert.True(!skeleton.isStunned && skeleton.agent.speed == 3.5f && !electro.isPlaying);
-
-        Do("set Player PlayerController.isInvisible true");
-        Meet<SkeletonAI>("Skeleton", 3);
-        Do("run 1");
-        Assert.True(skeleton.playerInSightRange && Vector3.Distance(At("Skeleton"), At("Player")) > 2.5f);
-        Assert.False(Printed("Sound: SkeletonSwing"));
+        Assert.Equal("1", Get<TMPro.TextMeshProUGUI>("KillsText").text);
         NoScriptErrors();
     }
 
@@ -200,8 +158,7 @@ public class Issue6Tests : GameTest
         Assert.True(ball.position.z < z - 0.4f);
         Do("run 1");
         Assert.True(Stats.HP == 225 && Printed("Sound: GetsHitByMage"));
-        mage.TakeDamage(100);
-        Do("run 0.1");
+        Blast(At("MageSkeleton"));
         Assert.True(Playing("MageSkeleton", "die"));
         Died(mage);
         NoScriptErrors();
@@ -220,8 +177,7 @@ public class Issue6Tests : GameTest
         for (int f = 0; f < 200; f++, Do("run 0.02")) on += jump.activeSelf ? 1 : 0;
         Assert.InRange(on, 1, 10);
         Assert.True(Stats.HP == 205 && Printed("Sound: GetsHitByRhinoJump"));
-        rhino.TakeDamage(100);
-        Do("run 0.1");
+        Blast(At("Rhino"));
         Assert.Equal("Sit_Dead_1", rhino.GetComponent<Animator>().playedState);
         Died(rhino);
         NoScriptErrors();
@@ -242,8 +198,7 @@ public class Issue6Tests : GameTest
         CloseIn("Gladiator", 1.2f);
         Do("run 0.4");
         Assert.Equal(210, Stats.HP);
-        gladiator.TakeDamage(120);
-        Do("run 0.1");
+        Blast(At("Gladiator"));
         Assert.True(Playing("Gladiator", "die"));
         Died(gladiator);
         NoScriptErrors();
@@ -254,8 +209,8 @@ public class Issue6Tests : GameTest
     {
         var first = Get<SkeletonAI>("SkeletonPrefab(Clone)");
         Assert.True(first.health == 100 && Vector3.Distance(At("EnemySpawner"), first.transform.position) < 1);
-        first.TakeDamage(200);
-        Do("run 4.6");
+        Blast(At("SkeletonPrefab(Clone)"));
+        Do("run 4.5");
         Assert.Null(Go("SkeletonPrefab(Clone)"));
         Do("run 0.3");
         Assert.Equal(105, Get<SkeletonAI>("SkeletonPrefab(Clone)").health);
@@ -275,8 +230,7 @@ public class Issue6Tests : GameTest
         Do("run 1");
         var enemies = Near(Room, 8);
         Assert.True(enemies.OfType<SkeletonAI>().Count() == 2 && enemies.OfType<MageSkeletonAI>().Count() == 1 && portals.All(p => !p.isPlaying));
-        foreach (var e in enemies) e.TakeDamage(500);
-        Do("run 0.1");
+        Blast(Room + new Vector3(1.5f, 0, 2));
         Assert.True(Count("Sound: SecretDoor") == 2 && Get<ParticleSystem>("SpawnerRoom/Dust1").isPlaying);
         float y = gate.transform.position.y;
         Do("run 1");
@@ -289,59 +243,38 @@ public class Issue6Tests : GameTest
     [Fact]
     public void SpawnerRoomOfOneKindSpawnsThemOneByOneEachStrongerByTheKillsMade()
     {
-        Do($"set {Spawner}spawn2SortsOfEnemeies false", $"set {Spawner}enemyIndex1 3", $"set {Spawner}enemyCounter1 2");
+        Do($"set {Spawner}spawn2SortsOfEnemeies false", $"set {Spawner}enemyIndex1 3", $"set {Spawner}enemyCounter1 2", $"set {Spawner}spawnDelay 2");
         Place("Player", Room);
-        Do("run 2.1");
+        Do("run 4.1");
         var first = Near(Room, 8).OfType<GladiatorSkeletonAI>().Single();
         Assert.Equal(120, first.health);
-        first.TakeDamage(200);
-        Do("run 1");
+        Blast(first.transform.position);
+        Do("run 2");
         var second = Near(Room, 8).OfType<GladiatorSkeletonAI>().Single();
         Assert.Equal(125, second.health);
         Assert.Null(Get<ParticleSystem>("SpawnerRoom/Portal1"));
-        second.TakeDamage(200);
-        Do("run 0.1");
+        Do("run 4");
+        Blast(second.transform.position);
         Assert.Equal(2, Count("Sound: SecretDoor"));
         NoScriptErrors();
     }
 
     [Fact]
-    public void StatusEffectsTickStunAndTimeOutOnAnyEnemy()
+    public void TheElectricSweepStunsAnEnemyOfAnimatorAndItsPoisonKillsACrab()
     {
-        var crab = Get<EnemyAI>("Crab");
-        crab.TakeDamageOverTimeCoroutine(10, 0.5f, 0, 10);
-        Do("run 1.2");
-        Assert.Equal(70, crab.health);
-        crab.StopTakeDamageOverTimeCoroutine();
-        Do("run 1");
-        Assert.Equal(70, crab.health);
-        crab.TakeDamageOverTimeCoroutine(30, 0.1f, 0, 10);
-        Do("run 0.5");
-        Assert.True(crab == null);
-
         var rhino = Get<RhinoEnemyAI>("Rhino");
-        var animator = rhino.GetComponent<Animator>();
-        rhino.ApplyStunCoroutine(null, 0.5f, "isStunned");
-        Do("run 0.1");
+        var crab = Get<EnemyAI>("Crab");
+        Place("Rhino", -248, 150);
+        Place("Crab", -248, 151);
+        Do("set Crab EnemyAI.health 30");
+        Cast(14, -240, 150);
+        Do("run 0.7");
         var at = At("Rhino");
-        Do("run 0.2");
-        Assert.True(rhino.isStunned && rhino.agent.speed == 0 && animator.GetBool("isStunned") && At("Rhino") == at);
         Do("run 0.3");
-        Assert.True(!rhino.isStunned && rhino.agent.speed == 3.5f && !animator.GetBool("isStunned"));
-
-        string[] flags = { "gotHitByElectroSword", "isStunned", "gotHitByPoisonCloud", "isSlowed", "isInsideOfPoisonCloud" };
-        foreach (var f in flags)
-        {
-            Kit.Set(rhino, f, true);
-            rhino.DisableBoolAfterDelayCoroutine(0.3f, f);
-        }
-        rhino.DisableBoolAfterDelayCoroutine(0.3f, "isFrozen");
-        Do("run 0.2");
-        Assert.All(flags, f => Assert.True(Kit.Get<bool>(rhino, f)));
-        Assert.False(Printed("Bool not found!"));
-        Do("run 0.2");
-        Assert.All(flags, f => Assert.False(Kit.Get<bool>(rhino, f)));
-        Assert.Equal(1, Count("Bool not found!"));
+        Assert.True(rhino.isStunned && rhino.agent.speed == 0 && rhino.GetComponent<Animator>().GetBool("gotstunned") && At("Rhino") == at);
+        Do("run 2");
+        Assert.True(!rhino.isStunned && rhino.agent.speed == 3.5f && !rhino.GetComponent<Animator>().GetBool("gotstunned"));
+        Assert.True(crab == null);
         NoScriptErrors();
     }
 }

@@ -163,15 +163,17 @@ public class Issue9Tests : GameTest
     public void JumpSmashFreezesTheBossAndStunnedItPlaysGotStunned()
     {
         EnterArena("-286,0,212");
-        Do("run 0.3", "set Player PlayerController.isUsingJumpSmash true");
+        Do("run 5.2");
+        Equip(14, "Alpha2");
+        Cast(10, -286, 208);
+        Do("run 0.3");
         var frozen = BossAt;
         Do("run 1");
         Assert.True(Vector3.Distance(frozen, BossAt) < 0.01f);
-        Do("set Player PlayerController.isUsingJumpSmash false", "run 0.3");
+        Do("run 3.5");
         Assert.True(Vector3.Distance(frozen, BossAt) > 0.5f);
 
-        Boss.ApplyStunCoroutine(null, 1f, "gotstunned");
-        Do("run 0.1");
+        Do("set Player Transform.position " + At(BossAt + new Vector3(0, 0, 2)), FormattableString.Invariant($"mouse {BossAt.x} {BossAt.z}"), "key Alpha2", "run 0.7");
         var electro = Get<ParticleSystem>("InfernalisBoss/Electro");
         Assert.Equal("gotstunned", Skin.playedState);
         Assert.True(electro.isPlaying);
@@ -179,7 +181,7 @@ public class Issue9Tests : GameTest
         var stunned = BossAt;
         Do("run 0.5");
         Assert.True(Vector3.Distance(stunned, BossAt) < 0.01f);
-        Do("run 0.5");
+        Do("run 1.5");
         Assert.False(Boss.isStunned);
         Assert.False(electro.isPlaying);
         NoScriptErrors();
@@ -190,7 +192,8 @@ public class Issue9Tests : GameTest
     {
         EquipSkill0();
         EnterArena("-286,0,212");
-        Do("run 5.2", "set InfernalisBoss WizardBossAi.health 0", "run 0.1");
+        Do("run 5.2");
+        Blast(BossAt, "Alpha2");
         Assert.Equal("dead", Skin.playedState);
         Assert.True(Printed("Sound: BossDying"));
         Assert.False(Go("Phase2Aura").activeSelf);
@@ -215,7 +218,8 @@ public class Issue9Tests : GameTest
         EnterArena("-300,0,200");
         Do("set InfernalisBoss WizardBossAi.health 350");
         RunUntil(() => Printed("Sound: HealingEffect"), 8);
-        Do("set InfernalisBoss WizardBossAi.health 0", "run 5.5");
+        Blast(BossAt);
+        Do("run 5.4");
         Assert.True(GameManager.gameIsWon);
         Assert.False(Go("HealEffect").activeSelf);
         Assert.False(Printed("Sound: BossHealComplete"));

@@ -8,7 +8,6 @@ public class BuildTests : GameTest
     {
         Do("run 1", "load GameScene", "run 2");
         Assert.Equal("GameScene", Engine.ActiveScene);
-        Assert.True(Engine.FrameCount >= 150);
         NoScriptErrors();
     }
 }

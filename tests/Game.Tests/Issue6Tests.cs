@@ -258,7 +258,7 @@ public class Issue6Tests : GameTest
     }
 
     [Fact]
-    public void TheElectricSweepStunsAnEnemyOfAnimatorAndItsPoisonKillsACrab()
+    public void TheElectricSweepStunsAnEnemyOfAnimatorAndItsDamageOverTimeKillsACrab()
     {
         var rhino = Get<RhinoEnemyAI>("Rhino");
         var crab = Get<EnemyAI>("Crab");

@@ -1,5 +1,4 @@
 // The player: moving, stats and HUD, levelling, taking damage, death and game over, the camera.
-using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,13 +32,13 @@ public class Issue4Tests : GameTest
     [Fact]
     public void NoWalkingWhileCastingOrTeleportingAndNotOffTheGround()
     {
-        foreach (var skill in new[] { 0, 6 })
-        {
-            Cast(skill, -250, 160);
-            var before = Pos;
-            Do("click -245 150", "run 0.5");
-            Assert.Equal(before.x, Pos.x, 2);
-        }
+        Equip(6, "Q");
+        Cast(0, -250, 160);
+        Do("click -245 150", "run 0.5");
+        Assert.Equal(-250f, Pos.x, 2);
+        Do("run 2", "mouse -250 160", "key Q", "run 0.1", "click -245 158", "run 0.5");
+        Assert.Equal(-250f, Pos.x, 2);
+        Assert.True(Pos.z > 155);
         Do("run 2", "click -245 400", "run 0.5");
         Assert.False(Player.isMoving);
     }

@@ -233,7 +233,8 @@ public class Issue8Tests : GameTest
         Do("run 0.6");
         Assert.True(Enemy("Skeleton").isStunned);
         Assert.Equal(0f, Agent("Skeleton").speed);
-        Assert.True(Go("Skeleton").transform.Find("Electro").GetComponent<ParticleSystem>().isPlaying);
+        var electro = Go("Skeleton").transform.Find("Electro").GetComponent<ParticleSystem>();
+        Assert.True(electro.isPlaying);
         Assert.True(Printed("Sound: Electrocuted") && Printed("Sound: HeavySwordImpactSound"));
         Assert.Equal(80, Enemy("Skeleton").health);
         Do("run 1");
@@ -241,7 +242,7 @@ public class Issue8Tests : GameTest
         Assert.True(Go("Sword").activeSelf);
         Assert.Equal(1f, Activation.GlobalCooldownProperty);
         Do("run 1.5");
-        Assert.False(Enemy("Skeleton").isStunned);
+        Assert.False(Enemy("Skeleton").isStunned || electro.isPlaying);
         Assert.Equal(2f, Agent("Skeleton").speed);
         Assert.Equal(65, Enemy("Skeleton").health);
         Assert.True(At("Skeleton").x > -248);

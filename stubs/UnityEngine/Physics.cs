@@ -86,7 +86,11 @@ namespace UnityEngine
         }
 
         internal virtual bool IsSphere => false;
-        internal virtual float WorldRadius => 0;
+        internal virtual float LocalRadius => 0;
+        internal float WorldRadius
+        {
+            get { var s = transform.lossyScale; return LocalRadius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
+        }
         internal Vector3 WorldCenter => transform.TransformPoint(center);
         internal virtual Vector3 LocalExtents => Vector3.zero;
 
@@ -123,10 +127,7 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
         internal override bool IsSphere => true;
-        internal override float WorldRadius
-        {
-            get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
-        }
+        internal override float LocalRadius => radius;
     }
 
     public class CapsuleCollider : Collider
@@ -141,10 +142,7 @@ namespace UnityEngine
                 return direction == 0 ? new Vector3(h, 0, 0) : direction == 2 ? new Vector3(0, 0, h) : new Vector3(0, h, 0);
             }
         }
-        internal override float WorldRadius
-        {
-            get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
-        }
+        internal override float LocalRadius => radius;
     }
 
     public class Collision

@@ -11,7 +11,7 @@ public static partial class GameScene
         "JumpSmash", "HurricaneKick", "EarthShatter", "FlyingKick", "ElectricSweep", "LaserBeam", "IceRain", "Whirlwind", "Slowing",
         "Healing", "Invisibility"
     };
-    static readonly float[] cooldowns = { 10, 5, 6, 8, 2, 3, 4, 5, 10, 8, 12, 6, 6, 4, 6, 6, 6, 5, 8, 10, 15 };
+    static readonly float[] cooldowns = { 10, 5, 6, 8, 2, 3, 4, 5, 10, 10, 12, 6, 6, 4, 6, 6, 6, 5, 8, 10, 15 };
 
     static partial void Skills()
     {

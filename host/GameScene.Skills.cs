@@ -54,7 +54,7 @@ public static partial class GameScene
         Add<DashSkill>(dash, ("dashDuration", 0.5f), ("dashSpeed", 200f));
         var teleport = Skill(6);
         Particles(Obj("TeleportEffect", teleport.transform), 1, 0.5f, false, false);
-        teleport.AddComponent<Renderer>().material = new Material("TeleportDissolve");
+        teleport.AddComponent<MeshRenderer>().material = new Material("TeleportDissolve");
         Add<TeleportSkill>(teleport, ("tpDistance", 8f), ("spawnEffectTime", 1f), ("psDuration", 1f), ("pause", 1f),
             ("whatIsGround", LayerMask.GetMask("Ground")), ("checkBeforeTpingThere", LayerMask.GetMask("WhatIsObstacle")),
             ("fadeIn", AnimationCurve.Linear(0, 0, 1, 1)), ("fadeOut", AnimationCurve.Linear(0, 1, 1, 0)));
@@ -81,7 +81,7 @@ public static partial class GameScene
         Obj("Frost", ice.transform);
         Obj("Shards", ice.transform);
         Obj("IceBall", ice.transform);
-        Add<IceSphere>(ice, ("magicOrbSpeed", 8f), ("damage", 5f), ("animDuration", 2f));
+        Add<IceSphere>(ice, ("magicOrbSpeed", 10f), ("damage", 5f), ("animDuration", 2f));
 
         // 10 Jump Smash: ghost particles, the time warp plane and three force fields.
         var smash = Skill(10);
@@ -146,7 +146,7 @@ public static partial class GameScene
 
         // 20 Invisibility: its dissolve material goes onto the player's body.
         var invisible = Skill(20);
-        invisible.AddComponent<Renderer>().material = new Material("Invisible");
+        invisible.AddComponent<MeshRenderer>().material = new Material("Invisible");
         Particles(Obj("Sparkles", invisible.transform), 1, 0.1f, false, false);
         Add<InvisibilitySkill>(invisible, ("lifeTimeTimer", 5f), ("fadeIn", AnimationCurve.Linear(0, 0, 1, 1)), ("spawnEffectTime", 1f),
             ("Weapon", p.Find("WeaponHolder").gameObject), ("Aura", Obj("Aura", p)), ("PlayerBody", p.GetChild(0).GetComponent<Renderer>().material));

@@ -80,7 +80,7 @@ public static partial class GameScene
         Capsule(player);
         player.AddComponent<Animator>();
         var body = Obj("Body", player.transform, new Vector3(0, 1, 0));
-        body.AddComponent<Renderer>().material = new Material("PlayerBody");
+        body.AddComponent<MeshRenderer>().material = new Material("PlayerBody");
         Obj("Hips", player.transform, new Vector3(0, 1, 0));
         var feet = Obj("Feet", player.transform, Vector3.zero);
         Obj("FeetPoint", feet.transform, new Vector3(0, 0, 1.5f));

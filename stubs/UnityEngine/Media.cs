@@ -41,12 +41,13 @@ namespace UnityEngine
         public void SetFloat(int id, float value) => floats[id] = value;
     }
 
-    public class Renderer : Component
+    public abstract class Renderer : Component
     {
         public bool enabled = true;
         public Material material;
     }
     public class ParticleSystemRenderer : Renderer { }
+    public class MeshRenderer : Renderer { }
 
     public class Texture : Object { }
     public class Texture2D : Texture

@@ -75,6 +75,15 @@ public class Issue8Tests : GameTest
     }
 
     [Fact]
+    public void IceSphereOrbComesBackFromTheFarCornerOfTheScreen()
+    {
+        Cast(9, -202.5f, 176.5f);
+        Do("run 9.5");
+        Assert.False(Active("IceSphere"));
+        Assert.Equal("LeftHand", Go("MagicAuraHolder").transform.parent?.name);
+    }
+
+    [Fact]
     public void JumpSmashFreezesEnemiesAndHitsALoneOneThriceHard()
     {
         Place("Skeleton", -246, 150);

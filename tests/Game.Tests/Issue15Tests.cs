@@ -9,8 +9,8 @@ public class Issue15Tests : GameTest
     [Fact]
     public void AScriptErrorInACommandIsPrintedAndTheRunGoesOn()
     {
-        // MouseOverUI reads the grandparent of what the pointer enters; a canvas has none.
-        Do("hover PlayerHud", "key I");
+        // MouseOverUI reads the parent of what the pointer enters; a root canvas has none.
+        Do("hover OptionsUI", "key I");
         Assert.Contains(Engine.Output, l => l.StartsWith("Exception in MouseOverUI.OnPointerEnter: NullReferenceException"));
         Assert.Single(Engine.Errors);
         Assert.True(Active("PlayerInv"));

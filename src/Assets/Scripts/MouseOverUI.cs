@@ -39,7 +39,7 @@ public class MouseOverUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
             }
 
             // Pause Menu
-            if (eventData.pointerEnter.transform.parent.CompareTag("OptionsUI") || (eventData.pointerEnter.transform.parent.parent.CompareTag("OptionsUI") && !eventData.pointerEnter.transform.parent.CompareTag("Button")))
+            if (eventData.pointerEnter.transform.parent.CompareTag("OptionsUI") || (eventData.pointerEnter.transform.parent.parent != null && eventData.pointerEnter.transform.parent.parent.CompareTag("OptionsUI") && !eventData.pointerEnter.transform.parent.CompareTag("Button")))
             {
                 if (!Cursor.visible)
                     Cursor.visible = true;
@@ -48,14 +48,14 @@ public class MouseOverUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
             }
 
             // Skillbar 
-            if (eventData.pointerEnter.transform.parent.parent.CompareTag("Skillbar"))
+            if (eventData.pointerEnter.transform.parent.parent != null && eventData.pointerEnter.transform.parent.parent.CompareTag("Skillbar"))
             {
                 Cursor.SetCursor(cursorTextureArray[4], Vector2.zero, CursorMode.Auto);
                 return;
             }
 
             // HUD 
-            if (eventData.pointerEnter.transform.parent.CompareTag("HUD") || eventData.pointerEnter.transform.parent.parent.CompareTag("HUD"))
+            if (eventData.pointerEnter.transform.parent.CompareTag("HUD") || eventData.pointerEnter.transform.parent.parent != null && eventData.pointerEnter.transform.parent.parent.CompareTag("HUD"))
             {
                 Cursor.SetCursor(cursorTextureArray[2], Vector2.zero, CursorMode.Auto);
             }
@@ -78,7 +78,7 @@ public class MouseOverUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
             {
                 Cursor.SetCursor(cursorTextureArray[3], Vector2.zero, CursorMode.Auto);
             }
-            else if ((!eventData.pointerEnter.transform.CompareTag("InventoryCursor") && !eventData.pointerEnter.transform.CompareTag("Button") || eventData.pointerEnter.transform.parent.parent.CompareTag("DefaultCursor")))
+            else if ((!eventData.pointerEnter.transform.CompareTag("InventoryCursor") && !eventData.pointerEnter.transform.CompareTag("Button") || eventData.pointerEnter.transform.parent.parent != null && eventData.pointerEnter.transform.parent.parent.CompareTag("DefaultCursor")))
             {
                 Cursor.SetCursor(cursorTextureArray[6], Vector2.zero, CursorMode.Auto);
             }

@@ -9,6 +9,6 @@ public class BreathingLight : MonoBehaviour
     }
     private void Update()
     {
-        anim.SetFloat("multiplier", Random.Range(-2, 2));
+        anim.SetFloat("multiplier", Random.Range(-2f, 2f));
     }
 }

@@ -34,7 +34,7 @@ public class InventoryOnAndOff : MonoBehaviour
             playSound1 = true;
             SoundManager.instance.PlaySound("InventoryOn");
         }
-        if(Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.I) && !SoundManager.instance.IsPlaying("InventoryOn") && playSound1)
+        if((Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.I) && !SoundManager.instance.IsPlaying("InventoryOn")) && playSound1)
         {
                 _Inventory.SetActive(false);
                 _Inventory1.SetActive(false);

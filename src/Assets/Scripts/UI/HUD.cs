@@ -100,7 +100,7 @@ public class HUD : MonoBehaviour
             var img = image.GetComponent<Image>();
             var itemDragHandler = image.GetComponent<ItemDragHandler>();
 
-            if (itemDragHandler.Item.Equals(e.Item))
+            if (e.Item.Equals(itemDragHandler.Item))
             {
                 img.enabled = false;
                 img.sprite = null;
@@ -118,7 +118,7 @@ public class HUD : MonoBehaviour
                 var img = image.GetComponent<Image>();
                 var itemDragHandler = image.GetComponent<ItemDragHandler>();
 
-                if (itemDragHandler.Item.Equals(e.Item))
+                if (e.Item.Equals(itemDragHandler.Item))
                 {
                     img.enabled = false;
                     img.sprite = null;
@@ -137,7 +137,7 @@ public class HUD : MonoBehaviour
                 var img = image.GetComponent<Image>();
                 var itemDragHandler = image.GetComponent<ItemDragHandler>();
 
-                if (itemDragHandler.Item.Equals(e.Item))
+                if (e.Item.Equals(itemDragHandler.Item))
                 {
                     img.enabled = false;
                     img.sprite = null;

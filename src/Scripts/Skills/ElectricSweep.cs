@@ -90,7 +90,7 @@ public class ElectricSweep : MonoBehaviour
                 {
                     enemy.gotHitByElectroSword = true;
 
-                    StartCoroutine(Knockback(other));
+                    enemy.StartCoroutine(Knockback(other));
 
                     enemy.ApplyStunCoroutine(other, stunDuration, "gotstunned");
 

@@ -91,7 +91,7 @@ public class FlyingKick : MonoBehaviour {
 
             SoundManager.instance.PlaySoundAlways ("FlyingKick");
 
-            StartCoroutine (AddForceToEnemy (other));
+            other.GetComponent<EnemyAI> ().StartCoroutine (AddForceToEnemy (other));
 
         }
     }

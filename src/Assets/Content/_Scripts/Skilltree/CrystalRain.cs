@@ -44,7 +44,7 @@ public class CrystalRain : MonoBehaviour
             _enemyHit = hit;
 
             //We just need the x and z position to instantiate at. The y value is allways the same, we don't need to calculate it again
-            crystallRainEffect.transform.position = new Vector3(hit.transform.position.x, 5, hit.transform.position.z);
+            crystallRainEffect.transform.position = new Vector3(hit.point.x, 5, hit.point.z);
             crystallRainEffect.SetActive(true);
 
             StartCoroutine(WalkDelay(2));

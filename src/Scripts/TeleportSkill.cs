@@ -53,7 +53,7 @@ public class TeleportSkill : MonoBehaviour
         playerAnim.SetBool("isMoving", false);
         playerAnim.SetBool("isTeleporting", true);
         ps.Stop();
-        timer = 3;
+        timer = 0;
         transform.position = playerTransform.position;
         playerRigidbody.velocity = Vector3.zero;
         GameManager.instance.playerController.skillSelected = true;
@@ -84,7 +84,7 @@ public class TeleportSkill : MonoBehaviour
                 else
                 {
                     tpDistance = 0f;
-                    targetPosition = playerTransform.position;
+                    targetPosition = new(_hit.point.x, playerTransform.position.y, _hit.point.z);
                 }
             }
             else

@@ -50,7 +50,7 @@ public class DodgeSkill : MonoBehaviour
     {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
-        if (Physics.Raycast(ray, out RaycastHit hit, 100, GameManager.instance.moveableLayers))
+        if (!GameManager.instance.playerController.isDodging && Physics.Raycast(ray, out RaycastHit hit, 100, GameManager.instance.moveableLayers))
         {
             _hit = hit;
 

@@ -116,7 +116,7 @@ public class ElectricSweep : MonoBehaviour
         animDuration -= Time.deltaTime;
         skillDuration -= Time.deltaTime;
 
-        if (animDuration <= 0f)
+        if (animDuration <= 0f && !thisCollider.enabled)
         {
             AnimateParticleSystem();
         }

@@ -35,6 +35,8 @@ public class Homing : MonoBehaviour
 
 		Rgb.velocity = localTrans.forward * flySpeed;
 
+		if (!Target) return;
+
 		Quaternion _targetRotation = Quaternion.LookRotation(Target.transform.position - localTrans.position);
 
 		Rgb.MoveRotation(Quaternion.RotateTowards(localTrans.rotation, _targetRotation, turnSpeed));

@@ -8,6 +8,7 @@ public class SoundManager : MonoBehaviour
     [SerializeField] Sound[] sounds;
     [SerializeField] AudioMixer audioMixer;
     public static SoundManager instance;
+    public Coroutine ambientLoop;
     [SerializeField] string[] ambientLoopTitle;
     public void Awake()
     {
@@ -42,7 +43,7 @@ public class SoundManager : MonoBehaviour
         else
         {
             audioMixer.SetFloat("GameMusicVolume", -80);
-            StartCoroutine(PlayAmbientLoop());
+            ambientLoop = StartCoroutine(PlayAmbientLoop());
         }
     }
 
@@ -166,7 +167,7 @@ public class SoundManager : MonoBehaviour
                 yield return new WaitUntil(() => s.source.time >= s.clip.length - 10);
                 StartCoroutine(StartFade(audioMixer, "GameMusicVolume", 5, 0f));
                 yield return new WaitUntil(() => s.source.time >= s.clip.length - 5);
-                StartCoroutine(PlayAmbientLoop());
+                ambientLoop = StartCoroutine(PlayAmbientLoop());
                 
             }
         }

@@ -90,7 +90,7 @@ public class EnemyAI : MonoBehaviour
         playerInSpellRange = Physics.CheckSphere(transform.position, spellRange, whatIsPlayer);
 
         //Check for sight and attack range
-        if (health == 0 && !isDying)
+        if (health <= 0 && !isDying)
         {
             DestroyEnemy();
         }
@@ -158,7 +158,7 @@ public class EnemyAI : MonoBehaviour
 
             rb.AddForce(transform.forward * 32.0f, ForceMode.Impulse);
             rb.AddForce(transform.up * 2.0f, ForceMode.Impulse);
-            Destroy(rb, 5.0f);
+            Destroy(rb.gameObject, 5.0f);
             ///End of attack code
 
             alreadyAttacked = true;

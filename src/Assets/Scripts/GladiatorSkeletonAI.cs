@@ -94,7 +94,7 @@ public class GladiatorSkeletonAI : EnemyAI
         {
             if (health <= 20)
             {
-                hpLerpSpeed *= 3;
+                hpLerpSpeed = 18f;
             }
 
             UpdateHealthBar();
@@ -120,6 +120,7 @@ public class GladiatorSkeletonAI : EnemyAI
                 if (reduceSightRangeTimer <= 0)
                 {
                     sightRange = 25;
+                    reduceSightRangeTimer = 25f;
                 }
 
                 //Check for sight and attack range
@@ -144,10 +145,9 @@ public class GladiatorSkeletonAI : EnemyAI
             }
             else
             {
-                gladiatorAnimation.PlayQueued("gotstunned");
-
                 if (psElectroGladiator.isPlaying == false)
                 {
+                    gladiatorAnimation.PlayQueued("gotstunned");
                     psElectroGladiator.Play();
                     SoundManager.instance.PlayClipAtPosition("Electrocuted", transform.position);
                 }

@@ -42,6 +42,7 @@ public class SkeletonMainScene : EnemyAI
             if (reduceSightRangeTimer <= 0)
             {
                 sightRange = 25;
+                reduceSightRangeTimer = 25;
             }
 
             if (!playerInSightRange && !playerInAttackRange && !thisAnimation.IsPlaying("die")) Patroling();

@@ -38,6 +38,7 @@ public class EnemySpawnerSystem : MonoBehaviour
     private ParticleSystem ps2;
 
     private float psStartSize;
+    private float ps2StartSize;
 
     private Collider thisCollider;
 
@@ -93,6 +94,7 @@ public class EnemySpawnerSystem : MonoBehaviour
         if (spawn2SortsOfEnemeies)
         {
             ps2.Play();
+            ps2StartSize = ps2.main.startSize.constant;
         }
 
         yield return new WaitForSeconds(spawnDelay);
@@ -144,7 +146,7 @@ public class EnemySpawnerSystem : MonoBehaviour
                 if (enemyNumber2 <= 0)
                 {
                     var particleMain = ps2.main;
-                    particleMain.startSize = psStartSize;
+                    particleMain.startSize = ps2StartSize;
                     ps2.Stop();
                 }
             }

@@ -115,8 +115,12 @@ public class WizardBossAi : EnemyAI
                         bossAgent.isStopped = true;
                         bossAnimator.Play("dead");
                         SoundManager.instance.PlayClipAtPosition("BossDying", transform.position);
-                        currentPhase2Effect = GameObject.FindGameObjectWithTag("Phase2Aura").GetComponent<Transform>();
-                        currentPhase2Effect.transform.gameObject.SetActive(false);
+                        GameObject phase2Aura = GameObject.FindGameObjectWithTag("Phase2Aura");
+                        if (phase2Aura != null)
+                        {
+                            currentPhase2Effect = phase2Aura.GetComponent<Transform>();
+                            currentPhase2Effect.transform.gameObject.SetActive(false);
+                        }
                         GameManager.instance.bossIsDead = true;
                         health = 0;
                         playedDeathEffects = true;

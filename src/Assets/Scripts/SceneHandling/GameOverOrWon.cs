@@ -16,7 +16,7 @@ public class GameOverOrWon : MonoBehaviour {
         sceneFader.FadeTo (SceneManager.GetActiveScene ().name);
         SoundManager.instance.StopPlayAllSounds ();
         SoundManager.instance.PlaySound ("ButtonClick");
-        SoundManager.instance.StartCoroutine (SoundManager.instance.PlayAmbientLoop ());
+        SoundManager.instance.ambientLoop = SoundManager.instance.StartCoroutine (SoundManager.instance.PlayAmbientLoop ());
 
     }
 

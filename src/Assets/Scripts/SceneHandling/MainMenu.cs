@@ -11,7 +11,7 @@ public class MainMenu : MonoBehaviour {
     public void Play () {
         sceneFader.FadeTo (sceneToLoad);
         SoundManager.instance.StopPlaying ("MenuTheme");
-        SoundManager.instance.StartCoroutine (SoundManager.instance.PlayAmbientLoop ());
+        SoundManager.instance.ambientLoop = SoundManager.instance.StartCoroutine (SoundManager.instance.PlayAmbientLoop ());
     }
 
     public void Exit () {

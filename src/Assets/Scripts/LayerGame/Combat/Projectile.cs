@@ -21,7 +21,7 @@ public class Projectile : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.tag != enemy)
+        if (other.gameObject.tag != enemy && other.gameObject.layer != LayerMask.NameToLayer("Ground"))
         {
             Destroy(gameObject);
         }

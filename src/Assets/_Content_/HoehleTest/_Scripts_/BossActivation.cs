@@ -21,7 +21,10 @@ public class BossActivation : MonoBehaviour
             Boss.transform.gameObject.SetActive(true);
 
             SoundManager.instance.StopPlayAllSounds();
-            StopCoroutine(SoundManager.instance.PlayAmbientLoop());
+            if (SoundManager.instance.ambientLoop != null)
+            {
+                SoundManager.instance.StopCoroutine(SoundManager.instance.ambientLoop);
+            }
             SoundManager.instance.PlaySound("BossTheme");
 
 

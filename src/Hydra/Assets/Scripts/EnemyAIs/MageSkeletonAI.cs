@@ -84,6 +84,7 @@ public class MageSkeletonAI : EnemyAI
                 if (reduceSightRangeTimer <= 0)
                 {
                     sightRange = 25;
+                    reduceSightRangeTimer = 25;
                 }
                 if (health <= 0)
                 {
@@ -111,10 +112,9 @@ public class MageSkeletonAI : EnemyAI
             //if stunned, cannot attack or walk pause animations and play get stunned animation once
             else
             {
-                MageAnimation.PlayQueued("gotstunned");
-
                 if (!psElectroMage.isPlaying)
                 {
+                    MageAnimation.PlayQueued("gotstunned");
                     psElectroMage.Play();
                     SoundManager.instance.PlayClipAtPosition("Electrocuted", transform.position);
                 }

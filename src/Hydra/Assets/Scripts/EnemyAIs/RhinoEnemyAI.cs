@@ -97,6 +97,7 @@ public class RhinoEnemyAI : EnemyAI
                 if (reduceSightRangeTimer <= 0)
                 {
                     sightRange = 25;
+                    reduceSightRangeTimer = 25;
                 }
                 if (health <= 0)
                 {

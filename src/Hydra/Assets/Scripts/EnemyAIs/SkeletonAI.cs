@@ -58,7 +58,7 @@ public class SkeletonAI : EnemyAI
 
             if (health <= 20)
             {
-                hpLerpSpeed *= 3;
+                hpLerpSpeed = 18;
             }
             UpdateHealthBar();
         }
@@ -83,6 +83,7 @@ public class SkeletonAI : EnemyAI
                 if (reduceSightRangeTimer <= 0)
                 {
                     sightRange = 25;
+                    reduceSightRangeTimer = 25;
                 }
                 if (health <= 0)
                 {
@@ -111,10 +112,9 @@ public class SkeletonAI : EnemyAI
             else
             {
                 
-                thisAnimation.PlayQueued("gotstunned");
-                
                 if (!psElectro.isPlaying)
                 {
+                    thisAnimation.PlayQueued("gotstunned");
                     psElectro.Play();
                     SoundManager.instance.PlayClipAtPosition("Electrocuted", transform.position);
                 }

@@ -16,7 +16,7 @@ public class Issue10Tests : GameTest
     static bool InventoryClosed => !Panels.Any(Active);
     static Image ItemImage(int kind) => Get<Image>(Panels[kind] + "/Slot/ItemButton/ItemImage");
     static bool ExampleShown(int kind) => Active(Panels[kind] + "/Slot/ExampleImage");
-    static List<IInventoryItem> Slot(int kind) => kind == 0 ? Inv.mItems : kind == 1 ? Inv.nItems : Inv.kItems;
+    static List<IInventoryItem> Slot(int kind) => kind == 0 ? Inv.helmItems : kind == 1 ? Inv.armorItems : Inv.bootsItems;
 
     /// <summary>Walks from the start into the shop with that much gold and opens its window.</summary>
     static void EnterShop(int gold) => Do("run 0.5", "set Player PlayerStats._gold " + gold, "click -235 130", "run 6", "key F");
@@ -56,15 +56,15 @@ public class Issue10Tests : GameTest
         Do("press BuyHelmet2", "run 0.6");
         Assert.Equal(1, Count("Sound: NoMoney"));
         Assert.Equal(699, Stats.Gold);
-        Assert.Empty(Inv.mItems);
+        Assert.Empty(Inv.helmItems);
         Assert.True(ExampleShown(0));
 
         Do("set Player PlayerStats._gold 1300", "press BuyHelmet2", "run 0.1", "press BuyArmor1", "run 0.1", "press BuyBoots", "run 0.1");
         Assert.Equal(0, Stats.Gold);
         Assert.True(Printed("Sound: BuySound") || Printed("Sound: BuyNPC"));
-        Assert.IsType<HelmetThird>(Assert.Single(Inv.mItems));
-        Assert.IsType<ArmorSecond>(Assert.Single(Inv.nItems));
-        Assert.IsType<BootsFirst>(Assert.Single(Inv.kItems));
+        Assert.IsType<HelmetThird>(Assert.Single(Inv.helmItems));
+        Assert.IsType<ArmorSecond>(Assert.Single(Inv.armorItems));
+        Assert.IsType<BootsFirst>(Assert.Single(Inv.bootsItems));
         Assert.Equal((440, 440), (Stats.MaxHP, Stats.HP));
         string[] sprites = { "HelmetThirdSprite", "ArmorSecondSprite", "BootsFirstSprite" };
         for (int kind = 0; kind < 3; kind++)
@@ -77,7 +77,7 @@ public class Issue10Tests : GameTest
         Do("set Player PlayerStats._gold 200", "press BuyHelmet", "run 0.1");
         Assert.Equal(2, Count("Sound: NoMoney"));
         Assert.Equal(200, Stats.Gold);
-        Assert.IsType<HelmetThird>(Assert.Single(Inv.mItems));
+        Assert.IsType<HelmetThird>(Assert.Single(Inv.helmItems));
         NoScriptErrors();
     }
 
@@ -162,7 +162,7 @@ public class Issue10Tests : GameTest
         Do("drop " + icon);
         Assert.True(Printed("Drop Item"));
         Assert.True(Go(icon).transform.position == home);
-        Assert.IsType<BootsFirst>(Assert.Single(Inv.kItems));
+        Assert.IsType<BootsFirst>(Assert.Single(Inv.bootsItems));
         NoScriptErrors();
     }
 }

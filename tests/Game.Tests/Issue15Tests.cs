@@ -21,7 +21,7 @@ public class Issue15Tests : GameTest
     {
         Do("set Player PlayerStats._gold 1000", "press Retry", "press BuyHelmet", "run 1.1");
         Assert.Equal(1, Count("Scene loaded: GameScene"));
-        Assert.Empty(Get<Inventory>("Inventory").mItems);
+        Assert.Empty(Get<Inventory>("Inventory").helmItems);
         Assert.Equal(1000, Stats.Gold);
         Assert.True(Printed("Retry is not shown") && Printed("BuyHelmet is not shown"));
     }

@@ -91,7 +91,7 @@ public class ShopLogic : MonoBehaviour
 
     void BuyFirstHelmet()
     {
-        if (_Inventory.mItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 200)
+        if (_Inventory.helmItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 200)
         {
             Instantiate(Helmet, GameManager.instance.playerGo.transform.position, Quaternion.identity);
             GameManager.instance.playerStats.Gold = -200;
@@ -117,7 +117,7 @@ public class ShopLogic : MonoBehaviour
 
     void BuySecondHelmet()
     {
-        if (_Inventory.mItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 400)
+        if (_Inventory.helmItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 400)
         {
             Instantiate(Helmet1, GameManager.instance.playerGo.transform.position, Quaternion.identity);
             GameManager.instance.playerStats.Gold = -400;
@@ -146,7 +146,7 @@ public class ShopLogic : MonoBehaviour
 
     void BuyThirdHelmet()
     {
-        if (_Inventory.mItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 700)
+        if (_Inventory.helmItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 700)
         {
             Instantiate(Helmet2, GameManager.instance.playerGo.transform.position, Quaternion.identity);
             GameManager.instance.playerStats.Gold = -700;
@@ -175,7 +175,7 @@ public class ShopLogic : MonoBehaviour
 
     void BuyFirstArmor()
     {
-        if (_Inventory.nItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 200)
+        if (_Inventory.armorItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 200)
         {
             Instantiate(Armor, GameManager.instance.playerGo.transform.position, Quaternion.identity);
             GameManager.instance.playerStats.Gold = -200;
@@ -204,7 +204,7 @@ public class ShopLogic : MonoBehaviour
 
     void BuySecondArmor()
     {
-        if (_Inventory.nItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 400)
+        if (_Inventory.armorItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 400)
         {
             Instantiate(Armor1, GameManager.instance.playerGo.transform.position, Quaternion.identity);
             GameManager.instance.playerStats.Gold = -400;
@@ -233,7 +233,7 @@ public class ShopLogic : MonoBehaviour
 
     void BuyThirdArmor()
     {
-        if (_Inventory.nItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 700)
+        if (_Inventory.armorItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 700)
         {
             Instantiate(Armor2, GameManager.instance.playerGo.transform.position, Quaternion.identity);
             GameManager.instance.playerStats.Gold = -700;
@@ -262,7 +262,7 @@ public class ShopLogic : MonoBehaviour
 
     void BuyFirstBoots()
     {
-        if (_Inventory.kItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 200)
+        if (_Inventory.bootsItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 200)
         {
             Instantiate(Boots, GameManager.instance.playerGo.transform.position, Quaternion.identity);
             GameManager.instance.playerStats.Gold = -200;
@@ -291,7 +291,7 @@ public class ShopLogic : MonoBehaviour
 
     void BuySecondBoots()
     {
-        if (_Inventory.kItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 400)
+        if (_Inventory.bootsItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 400)
         {
             Instantiate(Boots1, GameManager.instance.playerGo.transform.position, Quaternion.identity);
             GameManager.instance.playerStats.Gold = -400;
@@ -320,7 +320,7 @@ public class ShopLogic : MonoBehaviour
 
     void BuyThirdBoots()
     {
-        if (_Inventory.kItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 700)
+        if (_Inventory.bootsItems.Count <= 0 && GameManager.instance.playerStats.Gold >= 700)
         {
             Instantiate(Boots2, GameManager.instance.playerGo.transform.position, Quaternion.identity);
             GameManager.instance.playerStats.Gold = -700;

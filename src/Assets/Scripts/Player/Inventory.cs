@@ -1,103 +1,102 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Object = System.Object;
 
 public class Inventory : MonoBehaviour
 {
     private const int Slots = 1;
 
-    public readonly List<IInventoryItem> mItems = new List<IInventoryItem>();
-    public readonly List<IInventoryItem> nItems = new List<IInventoryItem>();
-    public readonly List<IInventoryItem> kItems = new List<IInventoryItem>();
+    public readonly List<IInventoryItem> helmItems = new List<IInventoryItem>();
+    public readonly List<IInventoryItem> armorItems = new List<IInventoryItem>();
+    public readonly List<IInventoryItem> bootsItems = new List<IInventoryItem>();
     private bool canSellH = false;
     private bool canSellA = false;
     private bool canSellB = false;
-    public event EventHandler<InventoryEventArgs> ItemAdded;
-    public event EventHandler<InventoryEventArgs> ItemAdded1;
-    public event EventHandler<InventoryEventArgs> ItemAdded2;
-    public event EventHandler<InventoryEventArgs> ItemRemoved;
-    public event EventHandler<InventoryEventArgs> ItemRemoved1;
-    public event EventHandler<InventoryEventArgs> ItemRemoved2;
+    public event EventHandler<InventoryEventArgs> HelmItemAdded;
+    public event EventHandler<InventoryEventArgs> ArmorItemAdded;
+    public event EventHandler<InventoryEventArgs> BootsItemAdded;
+    public event EventHandler<InventoryEventArgs> HelmItemRemoved;
+    public event EventHandler<InventoryEventArgs> ArmorItemRemoved;
+    public event EventHandler<InventoryEventArgs> BootsItemRemoved;
     public void AddHelmItem(IInventoryItem item)
     {
-        if (mItems.Count < Slots && HelmHolder.IsHelmSlot && !ArmorHolder.IsArmorSlot && !BootsHolder.IsBootsSlot)
+        if (helmItems.Count < Slots && HelmHolder.IsHelmSlot && !ArmorHolder.IsArmorSlot && !BootsHolder.IsBootsSlot)
         {
             var mb = item as MonoBehaviour;
             Collider collider = mb.GetComponent<Collider>();
             if (collider.enabled)
             {
                 collider.enabled = false;
-                mItems.Add(item);
+                helmItems.Add(item);
                 item.OnPickUp();
             }
             
 
-            if (ItemAdded != null)
-                ItemAdded(this, new InventoryEventArgs(item));
+            if (HelmItemAdded != null)
+                HelmItemAdded(this, new InventoryEventArgs(item));
         }
     }
     public void AddArmorItem(IInventoryItem item)
     {
-        if (nItems.Count < Slots && !HelmHolder.IsHelmSlot && !BootsHolder.IsBootsSlot && ArmorHolder.IsArmorSlot)
+        if (armorItems.Count < Slots && !HelmHolder.IsHelmSlot && !BootsHolder.IsBootsSlot && ArmorHolder.IsArmorSlot)
         {
             var mb = item as MonoBehaviour;
             Collider collider = mb.GetComponent<Collider>();
             if (collider.enabled)
             {
                 collider.enabled = false;
-                nItems.Add(item);
+                armorItems.Add(item);
                 item.OnPickUp();
             }
-            if (ItemAdded1 != null)
-                ItemAdded1(this, new InventoryEventArgs(item));
+            if (ArmorItemAdded != null)
+                ArmorItemAdded(this, new InventoryEventArgs(item));
         }
     }
     public void AddBootsItem(IInventoryItem item)
     {
-        if (kItems.Count < Slots && !HelmHolder.IsHelmSlot && !ArmorHolder.IsArmorSlot && BootsHolder.IsBootsSlot)
+        if (bootsItems.Count < Slots && !HelmHolder.IsHelmSlot && !ArmorHolder.IsArmorSlot && BootsHolder.IsBootsSlot)
         {
             var mb = item as MonoBehaviour;
             Collider collider = mb.GetComponent<Collider>();
             if (collider.enabled)
             {
                 collider.enabled = false;
-                kItems.Add(item);
+                bootsItems.Add(item);
                 item.OnPickUp();
             }
-            if (ItemAdded2 != null)
-                ItemAdded2(this, new InventoryEventArgs(item));
+            if (BootsItemAdded != null)
+                BootsItemAdded(this, new InventoryEventArgs(item));
         }
     }
 
-    public void RemoveItem(IInventoryItem item)
+    public void RemoveHelmItem(IInventoryItem item)
     {
-        if (mItems.Contains(item))
+        if (helmItems.Contains(item))
         {
-            mItems.Remove(item);
+            helmItems.Remove(item);
             item.OnDrop();
-            if (ItemRemoved != null)
-                ItemRemoved(this, new InventoryEventArgs(item));
+            if (HelmItemRemoved != null)
+                HelmItemRemoved(this, new InventoryEventArgs(item));
         }
     }
-    public void RemoveItem1(IInventoryItem item)
+    public void RemoveArmorItem(IInventoryItem item)
     {
-        if (nItems.Contains(item))
+        if (armorItems.Contains(item))
         {
-            nItems.Remove(item);
+            armorItems.Remove(item);
             item.OnDrop();
-            if (ItemRemoved1 != null)
-                ItemRemoved1(this, new InventoryEventArgs(item));
+            if (ArmorItemRemoved != null)
+                ArmorItemRemoved(this, new InventoryEventArgs(item));
         }
     }
-    public void RemoveItem2(IInventoryItem item)
+    public void RemoveBootsItem(IInventoryItem item)
     {
-        if (kItems.Contains(item))
+        if (bootsItems.Contains(item))
         {
-            kItems.Remove(item);
+            bootsItems.Remove(item);
             item.OnDrop();
-            if (ItemRemoved2 != null)
-                ItemRemoved2(this, new InventoryEventArgs(item));
+            if (BootsItemRemoved != null)
+                BootsItemRemoved(this, new InventoryEventArgs(item));
         }
     }
 }

@@ -14,15 +14,15 @@ public class HUD : MonoBehaviour
 
     private void Start()
     {
-        Inventory.ItemAdded += Inventory_ItemAdded;
-        Inventory.ItemAdded1 += Inventory_ItemAdded1;
-        Inventory.ItemAdded2 += Inventory_ItemAdded2;
-        Inventory.ItemRemoved += Inventory_ItemRemoved;
-        Inventory.ItemRemoved1 += Inventory_ItemRemoved1;
-        Inventory.ItemRemoved2 += Inventory_ItemRemoved2;
+        Inventory.HelmItemAdded += Inventory_HelmItemAdded;
+        Inventory.ArmorItemAdded += Inventory_ArmorItemAdded;
+        Inventory.BootsItemAdded += Inventory_BootsItemAdded;
+        Inventory.HelmItemRemoved += Inventory_HelmItemRemoved;
+        Inventory.ArmorItemRemoved += Inventory_ArmorItemRemoved;
+        Inventory.BootsItemRemoved += Inventory_BootsItemRemoved;
     }
 
-   private void Inventory_ItemAdded(object sender, InventoryEventArgs e)
+   private void Inventory_HelmItemAdded(object sender, InventoryEventArgs e)
     {
         foreach (Transform slot in transform.Find("PlayerInv"))
         {
@@ -45,7 +45,7 @@ public class HUD : MonoBehaviour
         }
     }
 
-    private void Inventory_ItemAdded1(object sender, InventoryEventArgs e)
+    private void Inventory_ArmorItemAdded(object sender, InventoryEventArgs e)
     {
         foreach (Transform slot in transform.Find("PlayerInv(1)"))
         {
@@ -68,7 +68,7 @@ public class HUD : MonoBehaviour
         }
     }
 
-    private void Inventory_ItemAdded2(object sender, InventoryEventArgs e)
+    private void Inventory_BootsItemAdded(object sender, InventoryEventArgs e)
     {
         foreach (Transform slot in transform.Find("PlayerInv(2)"))
         {
@@ -92,7 +92,7 @@ public class HUD : MonoBehaviour
     }
 
 
-    private void Inventory_ItemRemoved(object sender, InventoryEventArgs e)
+    private void Inventory_HelmItemRemoved(object sender, InventoryEventArgs e)
     {
         foreach (Transform slot in transform.Find("PlayerInv"))
         {
@@ -110,7 +110,7 @@ public class HUD : MonoBehaviour
             }
         }
     }
-        private void Inventory_ItemRemoved1(object sender, InventoryEventArgs e)
+        private void Inventory_ArmorItemRemoved(object sender, InventoryEventArgs e)
         {
             foreach (Transform slot in transform.Find("PlayerInv(1)"))
             {
@@ -129,7 +129,7 @@ public class HUD : MonoBehaviour
             }
         }
 
-        private void Inventory_ItemRemoved2(object sender, InventoryEventArgs e)
+        private void Inventory_BootsItemRemoved(object sender, InventoryEventArgs e)
         {
             foreach (Transform slot in transform.Find("PlayerInv(2)"))
             {

@@ -29,7 +29,7 @@ public class ClickHandler : MonoBehaviour
         var item = attachedItem;
         if (item != null)
         {
-            _Inventory.RemoveItem(item);
+            _Inventory.RemoveHelmItem(item);
             Debug.Log("Not Empty");
             SoundManager.instance.PlaySound("BuySound");
         }
@@ -44,7 +44,7 @@ public class ClickHandler : MonoBehaviour
         var item = attachedItem;
         if (item != null)
         {
-            _Inventory.RemoveItem1(item);
+            _Inventory.RemoveArmorItem(item);
             Debug.Log("Not Empty");
             SoundManager.instance.PlaySound("BuySound");
         }
@@ -59,7 +59,7 @@ public class ClickHandler : MonoBehaviour
         var item = attachedItem;
         if (item != null)
         {
-            _Inventory.RemoveItem2(item);
+            _Inventory.RemoveBootsItem(item);
             Debug.Log("Not Empty");
             SoundManager.instance.PlaySound("BuySound");
         }

@@ -7,7 +7,7 @@ public class InventoryOnAndOff : MonoBehaviour
     [SerializeField] private GameObject _Inventory1;
     [SerializeField] private GameObject _Inventory2;
     [SerializeField] private Button _Button;
-    bool playSound = false, playSound1 = false;
+    bool inventoryClosed = false, inventoryOpen = false;
     GameObject pauseCanvas;
 
     void Awake()
@@ -18,29 +18,29 @@ public class InventoryOnAndOff : MonoBehaviour
     public void Start()
     {
         _Button.onClick.AddListener(TaskOnClick);
-        playSound = true;
-        playSound1 = false;
+        inventoryClosed = true;
+        inventoryOpen = false;
     }
 
     private void Update()
     {
-        if (playSound)
+        if (inventoryClosed)
             if (Input.GetKeyDown(KeyCode.I) && !pauseCanvas.activeSelf)
         {
             _Inventory1.SetActive(true);
                 _Inventory2.SetActive(true);
                 _Inventory.SetActive(true);
-            playSound = false;
-            playSound1 = true;
+            inventoryClosed = false;
+            inventoryOpen = true;
             SoundManager.instance.PlaySound("InventoryOn");
         }
-        if((Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.I) && !SoundManager.instance.IsPlaying("InventoryOn")) && playSound1)
+        if((Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.I) && !SoundManager.instance.IsPlaying("InventoryOn")) && inventoryOpen)
         {
                 _Inventory.SetActive(false);
                 _Inventory1.SetActive(false);
                 _Inventory2.SetActive(false);
-            playSound = true;
-            playSound1 = false;
+            inventoryClosed = true;
+            inventoryOpen = false;
             SoundManager.instance.PlaySound("InventoryOff");
         }
     }
@@ -49,8 +49,8 @@ public class InventoryOnAndOff : MonoBehaviour
             _Inventory.SetActive(false);
             _Inventory1.SetActive(false);
             _Inventory2.SetActive(false);
-        playSound = true;
-        playSound1 = false;
+        inventoryClosed = true;
+        inventoryOpen = false;
         SoundManager.instance.PlaySound("InventoryOff");
     }
 }

@@ -254,11 +254,11 @@ public class PlayerController : MonoBehaviour
                 if (Input.GetMouseButton(0) && !IsPointerOverUIObject())
                 {
                     RaycastHit hit;
-                    if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 100, (int)GameManager.instance.moveableLayers))
+                    if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 100, GameManager.instance.moveableLayers))
                     {
-                        if (Vector3.Distance(new Vector3(hit.point.x, hit.point.y, hit.point.z), _hitMouseButton.point) > 0.5f)
+                        if (Vector3.Distance(hit.point, _hitMouseButton.point) > 0.5f)
                         {
-                            clickPosition = new Vector3(hit.point.x, hit.point.y, hit.point.z);
+                            clickPosition = hit.point;
                             _hitMouseButton = hit;
                             if (!skillSelected)
                             {
@@ -482,7 +482,7 @@ public class PlayerController : MonoBehaviour
 
         // Detect all Damage from all Enemies
 
-        // Collision with Skeleton Sword - Done
+        // Collision with Skeleton Sword
         if (other.CompareTag("Dagger") && !GameManager.gameIsOver)
         {
             if (other.transform.root.GetComponent<Animation>().IsPlaying("attack"))
@@ -499,7 +499,7 @@ public class PlayerController : MonoBehaviour
             }
         }
 
-        // Collision with Gladiator Shield - Done
+        // Collision with Gladiator Shield
         if (other.CompareTag("GladiatorShield") && !GameManager.gameIsOver)
         {
             if (other.transform.root.GetComponent<Animation>().IsPlaying("gethit"))
@@ -514,7 +514,7 @@ public class PlayerController : MonoBehaviour
             }
         }
 
-        // Collision with Ball of Water - Done
+        // Collision with Ball of Water
         if (other.CompareTag("MageShot") && !GameManager.gameIsOver)
         {
           
@@ -527,7 +527,7 @@ public class PlayerController : MonoBehaviour
             GameManager.instance.playerStats.TakeDamage(other.transform.root.GetComponent<BlueBallMove>().blueBallDamage);
         }
 
-        // Collision with Rhino Claws - Done
+        // Collision with Rhino Claws
         if (other.CompareTag("Claws") && !GameManager.gameIsOver)
         {
             if (isHurricaning || isFlyKicking || isDodging || isTeleporting || isDashing)
@@ -540,7 +540,7 @@ public class PlayerController : MonoBehaviour
 
         }
 
-        // Collision with Rhino Jump Attack - Done
+        // Collision with Rhino Jump Attack
         if (other.CompareTag("ClawJumpAttack") && !GameManager.gameIsOver)
         {
             if (isHurricaning || isFlyKicking || isDodging || isTeleporting || isDashing)
@@ -553,7 +553,7 @@ public class PlayerController : MonoBehaviour
 
         }
 
-        // Collision with Boss Posion Shot - Done
+        // Collision with Boss Posion Shot
         if (other.CompareTag("BossPoisonShot") && !GameManager.gameIsOver)
         {
             if (isHurricaning || isFlyKicking || isDodging || isTeleporting || isDashing)
@@ -566,7 +566,7 @@ public class PlayerController : MonoBehaviour
 
         }
 
-        // Collision with Dark Explosion - Done
+        // Collision with Dark Explosion
         if (other.CompareTag("DarkExplosion") && !GameManager.gameIsOver)
         {
             if (isHurricaning || isFlyKicking || isDodging || isTeleporting || isDashing)
@@ -579,7 +579,7 @@ public class PlayerController : MonoBehaviour
                 .explosionDamage);
         }
 
-        // collision with Fireball - Done 
+        // collision with Fireball
         if (other.CompareTag("FireBall") && !GameManager.gameIsOver)
         {
             if (isHurricaning || isFlyKicking || isDodging || isTeleporting || isDashing)

@@ -296,9 +296,7 @@ public class EnemyAI : MonoBehaviour
     protected virtual IEnumerator ApplyStun(Collider other, float stunDuration, string animnameorboolname)
     {
         var navagent = GetComponent<NavMeshAgent>();
-        float oldspeed = 0;
-
-        oldspeed += navagent.speed;
+        float oldspeed = navagent.speed;
 
         if (GetComponent<Animation>() != null)
         {

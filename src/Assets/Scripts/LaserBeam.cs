@@ -60,8 +60,8 @@ public class LaserBeam : MonoBehaviour
 
         //animation to rotate spell
         rotationSpeed += 1;
-        Quaternion goTo = Quaternion.Euler(-90, 0, rotationSpeed * 1f / 2);
-        spellPrefab.transform.rotation = Quaternion.Slerp(spellPrefab.transform.rotation, goTo, Time.deltaTime * 1);
+        Quaternion goTo = Quaternion.Euler(-90, 0, rotationSpeed / 2);
+        spellPrefab.transform.rotation = Quaternion.Slerp(spellPrefab.transform.rotation, goTo, Time.deltaTime);
     }
 
     private void OnEnable() //wenn gameObject active ist das anwenden
@@ -89,7 +89,7 @@ public class LaserBeam : MonoBehaviour
     {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit _hit;
-        if (Physics.Raycast(ray, out _hit, ( 100)))
+        if (Physics.Raycast(ray, out _hit, 100))
         {
             clickPosition = new Vector3(_hit.point.x, playerTransform.position.y, _hit.point.z);
             spellPrefab.transform.position = clickPosition + yOffset;

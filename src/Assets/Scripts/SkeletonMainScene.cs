@@ -14,8 +14,7 @@ public class SkeletonMainScene : EnemyAI
 
     void Start()
     {
-        Collider[] allColliders = new Collider[1];
-        allColliders = this.gameObject.GetComponentsInChildren<Collider>();
+        Collider[] allColliders = this.gameObject.GetComponentsInChildren<Collider>();
 
         daggerTrigger = allColliders[1];
 

@@ -85,7 +85,7 @@ public class Whirlwind : MonoBehaviour
     {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit _hit;
-        if (Physics.Raycast(ray, out _hit, (Mathf.Infinity)))
+        if (Physics.Raycast(ray, out _hit, Mathf.Infinity))
         {
             clickPosition = new Vector3(_hit.point.x, playerTransform.position.y, _hit.point.z);
             Quaternion newRotation = Quaternion.LookRotation(clickPosition - playerTransform.position);

@@ -16,9 +16,9 @@ public class PlayerStats : MonoBehaviour
     [SerializeField] private int _hp = 240, _maxHP = 240, _level = 1, skillPointsPerLevel = 5;
     public int HP { get => _hp; set => _hp += value; }
     public int MaxHP { get => _maxHP; set => _maxHP += value; }
-    [SerializeField] private UnityEngine.UI.Text _hpText;
-    [SerializeField] private UnityEngine.UI.Text _defText;
-    [SerializeField] private UnityEngine.UI.Text _skillMulti;
+    [SerializeField] private Text _hpText;
+    [SerializeField] private Text _defText;
+    [SerializeField] private Text _skillMulti;
     [SerializeField] private int _gold;
     public int Gold { get => _gold; set => _gold += value; }
     public int Level { get => _level; set => _level += value; }
@@ -184,16 +184,14 @@ public class PlayerStats : MonoBehaviour
     }
     private float CurrentHPValue()
     {
-        return (float)_hp / (float)_maxHP;
+        return (float)_hp / _maxHP;
     }
 
     public void IncreaseLevel()
     {
         if(_exp >= _maxExp)
         {
-            float restExp = 0f;
-
-            restExp = _exp;
+            float restExp = _exp;
 
             _exp = 0;
             _level++;

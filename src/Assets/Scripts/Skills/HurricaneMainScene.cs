@@ -24,7 +24,7 @@ public class HurricaneMainScene : MonoBehaviour
     {
         spellPrefab.transform.position = Particle.transform.position;
         addingNum++;
-        Quaternion rotationX = Quaternion.Euler(addingNum * 1f / 30, -30, 0);
+        Quaternion rotationX = Quaternion.Euler(addingNum / 30, -30, 0);
         lightObject.transform.rotation = Quaternion.Slerp(lightObject.transform.rotation, rotationX, Time.deltaTime);
     }
 

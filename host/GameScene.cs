@@ -195,7 +195,7 @@ public static partial class GameScene
         var panels = new GameObject[3];
         var examples = new GameObject[3];
         string[] names = { "PlayerInv", "PlayerInv(1)", "PlayerInv(2)" };
-        string[] clicks = { "OnItemClicked", "OnItemClicked1", "OnItemClicked2" };
+        string[] clicks = { "OnHelmItemClicked", "OnArmorItemClicked", "OnBootsItemClicked" };
         string[] kinds = { "Helmet", "Armor", "Boots" };
         for (int i = 0; i < 3; i++)
         {

@@ -20,11 +20,11 @@ public class ClickHandler : MonoBehaviour
     {
         get
         {
-            var attachedItem = gameObject.transform.Find("ItemImage").GetComponent<ItemDragHandler>();
-            return attachedItem.Item;
+            var itemDragHandler = gameObject.transform.Find("ItemImage").GetComponent<ItemDragHandler>();
+            return itemDragHandler.Item;
         }
     }
-    public void OnItemClicked()
+    public void OnHelmItemClicked()
     {
         var item = attachedItem;
         if (item != null)
@@ -39,7 +39,7 @@ public class ClickHandler : MonoBehaviour
             SoundManager.instance.PlaySound("NoMoney");
         }
     }
-    public void OnItemClicked1()
+    public void OnArmorItemClicked()
     {
         var item = attachedItem;
         if (item != null)
@@ -54,7 +54,7 @@ public class ClickHandler : MonoBehaviour
             SoundManager.instance.PlaySound("NoMoney");
         }
     }
-    public void OnItemClicked2()
+    public void OnBootsItemClicked()
     {
         var item = attachedItem;
         if (item != null)

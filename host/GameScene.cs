@@ -171,7 +171,7 @@ public static partial class GameScene
         }
         hotbar = Add<Hotbar>(slots, ("iconsSkill", icons), ("iconsHotbar", slotIcons), ("frame", new GameObject[SkillCount]),
             ("selectFrame", selects), ("IsSelected", new bool[SkillCount]), ("skillSlot", new int[7]));
-        skilltree = Add<Skilltree>(skillTreeRoot, ("sCT", costs), ("frame", new GameObject[SkillCount]), ("grey", greys),
+        skilltree = Add<Skilltree>(skillTreeRoot, ("skillCostText", costs), ("frame", new GameObject[SkillCount]), ("grey", greys),
             ("skillCost", Enumerable.Range(0, SkillCount).Select(i => i < 3 ? 1 : 2).ToArray()), ("skillUnlocked", new bool[SkillCount]),
             ("hB", hotbar), ("skillPoints", 5), ("skillPointWindowText", points));
         hotbar.sT = skilltree;

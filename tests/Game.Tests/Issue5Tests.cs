@@ -31,7 +31,7 @@ public class Issue5Tests : GameTest
     {
         Do("key Tab", "press Skill3", "press Skill4", "run 0.1");
         Assert.True(Tree.skillUnlocked[3] && Tree.skillUnlocked[4]);
-        Assert.Equal("", Tree.sCT[3].text);
+        Assert.Equal("", Tree.skillCostText[3].text);
         Assert.False(Tree.grey[3].activeSelf);
         Assert.Equal(1, Tree.skillPoints);
         Assert.Equal("1", Tree.skillPointWindowText.text);
@@ -42,7 +42,7 @@ public class Issue5Tests : GameTest
         Do("key Alpha1", "press Reset", "run 0.1");
         Assert.Equal(5, Tree.skillPoints);
         Assert.False(Tree.skillUnlocked[3]);
-        Assert.Equal("2", Tree.sCT[3].text);
+        Assert.Equal("2", Tree.skillCostText[3].text);
         Assert.True(Tree.grey[3].activeSelf);
         Assert.Equal(-1, Bar.skillSlot[0]);
         Assert.False(Bar.iconsHotbar[0].activeSelf);

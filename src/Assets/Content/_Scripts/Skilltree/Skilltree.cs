@@ -6,7 +6,7 @@ public class Skilltree : MonoBehaviour
 
     [Header("Remember there is a skill 0.")]
 
-    public Text[] sCT = new Text[6];
+    public Text[] skillCostText = new Text[6];
 
     public GameObject[] frame = new GameObject[6];
 
@@ -27,9 +27,9 @@ public class Skilltree : MonoBehaviour
 
     private void Awake()
     {
-        for(int i = 0; i < sCT.Length; i++)
+        for(int i = 0; i < skillCostText.Length; i++)
         {
-            sCT[i].text = skillCost[i].ToString();
+            skillCostText[i].text = skillCost[i].ToString();
         }
     }
 
@@ -46,7 +46,7 @@ public class Skilltree : MonoBehaviour
         {
             if (skillUnlocked[i] == true)
             {
-                sCT[i].text = skillCost[i].ToString();
+                skillCostText[i].text = skillCost[i].ToString();
                 grey[i].SetActive(true);
                 skillPoints += skillCost[i];
 
@@ -65,7 +65,7 @@ public class Skilltree : MonoBehaviour
             SoundManager.instance.PlaySoundAlways("SkillUnlock");
 
 
-            sCT[skillID].text = "";
+            skillCostText[skillID].text = "";
             grey[skillID].SetActive(false);
             skillPoints -= skillCost[skillID];
 

@@ -111,8 +111,7 @@ public class CrystalRain : MonoBehaviour
 
     void DamageOverTime(Collider other)
     {
-        float finalDamage = 0;
-        finalDamage = damage * playerStats.SkillDamageMultiplier;
+        float finalDamage = damage * playerStats.SkillDamageMultiplier;
         other.GetComponent<EnemyAI>().TakeDamage((int)finalDamage);
     }
 }

@@ -23,7 +23,7 @@ public class Homing : MonoBehaviour
 			Collider[] hitSphere = Physics.OverlapSphere(gameObject.transform.position, 200000000f);
 			foreach (Collider sphere in hitSphere)
 			{
-				GameObject other = sphere.GetComponent<Collider>().gameObject;
+				GameObject other = sphere.gameObject;
 
 				if (other.tag == "Enemy")
 				{
@@ -40,7 +40,5 @@ public class Homing : MonoBehaviour
 		Quaternion _targetRotation = Quaternion.LookRotation(Target.transform.position - localTrans.position);
 
 		Rgb.MoveRotation(Quaternion.RotateTowards(localTrans.rotation, _targetRotation, turnSpeed));
-
-		return;
 	}
 }

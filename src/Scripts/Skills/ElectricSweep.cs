@@ -141,7 +141,7 @@ public class ElectricSweep : MonoBehaviour
 
         Vector3 direction = other.transform.position - other.GetComponent<Collider>().ClosestPoint(transform.position);
 
-        enemyRB.AddForce(new Vector3(direction.x, direction.y, direction.z).normalized * knockBackForce, ForceMode.Impulse);
+        enemyRB.AddForce(direction.normalized * knockBackForce, ForceMode.Impulse);
 
         yield return new WaitForSecondsRealtime(0.15f);
         
@@ -170,8 +170,8 @@ public class ElectricSweep : MonoBehaviour
         damage = startDamage;
         skillActivation.GlobalCooldownProperty = startGlobalCooldown;
 
-        var particleEmission = ps.noise;
-        particleEmission.enabled = true;
+        var particleNoise = ps.noise;
+        particleNoise.enabled = true;
 
         skillDuration = startSkillDuration;
         thisCollider.enabled = false;
@@ -189,9 +189,9 @@ public class ElectricSweep : MonoBehaviour
     {
         ps.Stop();
 
-        var particleEmission = ps.noise;
+        var particleNoise = ps.noise;
 
-        particleEmission.enabled = false;
+        particleNoise.enabled = false;
 
         ps.Play();
     }

@@ -266,7 +266,7 @@ public class MageSkeletonAI : EnemyAI
     float CurrentHPValue()
     {
         //if current health = 0 return 0, other return 75/100 = 0.75 
-        return (float)health / maxHealth;
+        return health / maxHealth;
     }
 
 }

@@ -324,7 +324,7 @@ public class RhinoEnemyAI : EnemyAI
    private float CurrentHPValue()
     {
         //if current health = 0 return 0, other return 75/100 = 0.75 
-        return (float)health / maxHealth;
+        return health / maxHealth;
     }
 
 }

@@ -18,10 +18,9 @@ public class SkeletonAI : EnemyAI
     private void Awake()
     {
         hpLerpSpeed = 6;
-        Collider[] temp = new Collider[1];
-        temp = gameObject.GetComponentsInChildren<Collider>();
-        thisCollider = temp[0];
-        daggerTrigger = temp[1];
+        Collider[] allColliders = gameObject.GetComponentsInChildren<Collider>();
+        thisCollider = allColliders[0];
+        daggerTrigger = allColliders[1];
         playerTransform = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>();
         playerStats = playerTransform.GetComponent<PlayerStats>();
         HpCanvas = transform.GetChild(2).gameObject;
@@ -265,6 +264,6 @@ public class SkeletonAI : EnemyAI
     private float CurrentHPValue()
     {
         //if current health = 0 return 0, other return 75/100 = 0.75 
-        return (float)health / maxHealth;
+        return health / maxHealth;
     }
 }
